@@ -1,0 +1,38 @@
+using UnityEngine;
+
+public class StaticDefinitions  {
+	public enum LevelElements
+	{
+		AIR = 0,
+		STATIC_GRAY,
+		BOX_RED,
+		STATIC_FINISH,
+		PICKUP_COIN,
+		BOX_ROCK,
+		BOX_WEAK,
+		BOX_YELLOW,
+		KEY,
+		BALLOON,
+		CLOUD,
+		CLOUD_CANNON,
+		CLOUD_CANNON_LEFT,
+		GEAR,
+		FIRE,
+		FIRE_CANNON,
+		FIRE_CANNON_LEFT,
+		FIRE_CANNON_UP,
+		FIRE_CANNON_DOWN,
+		ENEMY_1,
+		PICKUP_COIN_TEMP_A,
+		PICKUP_COIN_TEMP_B,
+		PICKUP_COIN_TEMP_C,
+		FLOOR_SWITCH_RED,
+		FLOOR_SWITCH_BLUE,
+		GRAVITY,
+		CANON_KERMIX,
+		ENEMY_2,
+		ENEMY_3,
+		TURN,
+		STICKY = 31
+	};
+}

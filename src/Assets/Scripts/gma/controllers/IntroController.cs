@@ -1,0 +1,158 @@
+using UnityEngine;
+
+public class IntroController : MonoBehaviour {
+	
+	public UIWidget m_title;
+	public UIWidget m_whiteFade;
+	public GameObject[] m_frames;
+	public UIWidget[] m_framesWidgets;
+	public UIWidget m_fadeTexture;
+	public GameObject m_loadingText;
+	private static float[] s_stateTimes = { .2f, .23f, 1.2f, 6.2f, 14.2f, 22.2f };
+	enum IntroStates { 
+		Start = 0,
+		Frame1,
+		Title,
+		Frame2,
+		Frame3,
+		End,
+		Max,
+	}
+
+	private bool       m_skippedIntro;
+
+	// Use this for initialization
+	void Start () {
+
+		iTween.ValueTo(gameObject, iTween.Hash("from", 1.0f, "to", 0.0f, "time", 0.2f,
+           "easetype", "linear", "onupdate", "setFadeAlpha"));
+
+		SoundManager.instance.playMusic (SoundManager.MusicTypes.intro);
+
+	}
+
+	// Update is called once per frame
+	void Update () {
+
+		m_timer += Time.deltaTime;
+		switch (m_currentState) { 
+			case IntroStates.Frame1:
+				if(m_timer >= s_stateTimes[(int)m_currentState]) {
+					m_currentState ++;
+
+					m_framesWidgets[0].alpha = 1.0f;
+					iTween.ValueTo(gameObject, iTween.Hash("from", 1.0f, "to", 0.0f, "time", 0.75f,
+				                                       "easetype", "linear", "onupdate", "setWhiteFadeAlpha"));
+					iTween.ValueTo(gameObject, iTween.Hash("from", -64.0f, "to", 64.0f, "time", 6.5f,
+				                                      "easetype", "linear", "onupdate", "setFrameVerticalPos1"));
+					iTween.ValueTo(gameObject, iTween.Hash("from", 0.0f, "to", 1.0f, "time", 0.75f,
+				                                      "easetype", "linear", "onupdate", "setWhiteFadeAlpha",
+				                                       "delay", s_stateTimes[(int)IntroStates.Frame2] - m_timer - 1.0f));
+
+
+				}
+				break;
+			case IntroStates.Title:
+				if(m_timer >= s_stateTimes[(int)m_currentState]) {
+					m_currentState ++;
+					iTween.ValueTo(gameObject, iTween.Hash("from", 0.0f, "to", 1.0f, "time", .75f, "easetype", "linear",
+				                                       "onupdate", "setTitleAlpha"));
+				}
+				break;
+
+			case IntroStates.Frame2:
+				if(m_timer >= s_stateTimes[(int)m_currentState]) {
+					m_currentState ++;
+					m_framesWidgets[0].alpha = 0.0f;
+					m_framesWidgets[1].alpha = 1.0f;
+					iTween.ValueTo(gameObject, iTween.Hash("from", 1.0f, "to", 0.0f, "time", 0.75f,
+				                                       "easetype", "linear", "onupdate", "setWhiteFadeAlpha"));
+					iTween.ValueTo(gameObject, iTween.Hash("from", -64.0f, "to", 64.0f, "time", 6.5f, "delay", 1.0f,
+				                                      "easetype", "linear", "onupdate", "setFrameVerticalPos2"));
+					iTween.ValueTo(gameObject, iTween.Hash("from", 0.0f, "to", 1.0f, "time", 0.75f,
+				                                      "easetype", "linear", "onupdate", "setWhiteFadeAlpha",
+				                                       "delay", s_stateTimes[(int)IntroStates.Frame3] - m_timer - 1.0f));
+				}
+				break;
+			case IntroStates.Frame3:
+				if(m_timer >= s_stateTimes[(int)m_currentState]) {
+					m_currentState ++;
+					m_framesWidgets[1].alpha = 0.0f;
+					m_framesWidgets[2].alpha = 1.0f;
+					iTween.ValueTo(gameObject, iTween.Hash("from", 1.0f, "to", 0.0f, "time", 0.75f,
+				                                       "easetype", "linear", "onupdate", "setWhiteFadeAlpha"));
+					iTween.ValueTo(gameObject, iTween.Hash("from", -64.0f, "to", 64.0f, "time", 6.5f, "delay", 1.0f,
+				                                      "easetype", "linear", "onupdate", "setFrameVerticalPos3"));
+					iTween.ValueTo(gameObject, iTween.Hash("from", 0.0f, "to", 1.0f, "time", 0.75f,
+				                                      "easetype", "linear", "onupdate", "setWhiteFadeAlpha",
+				                                       "delay", s_stateTimes[(int)IntroStates.End] - m_timer - 1.0f));
+				}
+				break;
+
+			case IntroStates.End:
+				if (m_timer >= s_stateTimes [(int)m_currentState]) {
+					m_currentState ++;
+					iTween.ValueTo (gameObject, iTween.Hash ("from", 0.0f, "to", 1.0f, "time", .2f, "easetype", "linear",
+					                                       "onupdate", "setFadeAlpha", "oncomplete", "loadLevel"));
+					
+                    m_loadingText.SetActive (true);
+					if (!m_skippedIntro) {
+						AchievementManager.instance.CheckAchievement (AchievementManager.Achievements.WatchIntro);
+					}
+				}
+				break;
+
+
+		}
+	}
+	
+	void OnDestroy() { 
+		iTween.Stop ();
+	}
+
+	public void onSkipButton() { 
+		SoundManager.instance.playClickSound ();
+		if((int)m_currentState < (int)IntroStates.End) { 
+			m_currentState = IntroStates.End;
+			m_timer = s_stateTimes[(int)m_currentState];
+		}
+		m_skippedIntro = true;
+	}
+	private void setFadeAlpha(float newAlpha) {
+		
+		m_fadeTexture.alpha = newAlpha;
+		
+	}
+
+	private void setWhiteFadeAlpha(float newAlpha) { 
+		m_whiteFade.alpha = newAlpha;
+	}
+	
+	private void setFrameVerticalPos1(float pos) { 
+		m_frames[0].transform.localPosition = new Vector3(0.0f, pos, 0.0f);
+	}
+	
+	private void setFrameVerticalPos2(float pos) { 
+		m_frames[1].transform.localPosition = new Vector3(0.0f, pos, 0.0f);
+	}
+	
+	private void setFrameVerticalPos3(float pos) { 
+		m_frames[2].transform.localPosition = new Vector3(0.0f, pos, 0.0f);
+	}
+	
+	private void setFrameVerticalPos4(float pos) { 
+		m_frames[3].transform.localPosition = new Vector3(0.0f, pos, 0.0f);
+	}
+	
+	private void setTitleAlpha(float alpha) { 
+		m_title.alpha = alpha;
+	}
+	
+	
+	private void loadLevel() { 
+		Application.LoadLevel ("TestLevel");
+	}
+
+	private IntroStates m_currentState = IntroStates.Frame1;
+	private float       m_timer;
+}
