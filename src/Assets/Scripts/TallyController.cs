@@ -274,7 +274,7 @@ public class TallyController : MonoBehaviour {
 		int coinsScore = s_coinsScore * m_totalCoins;
 		
 		// Moves
-		float movesRatio = QUARORIO_LevelManager.instance.getRequiredMovements() / 
+		float movesRatio = (float)QUARORIO_LevelManager.instance.getRequiredMovements() / 
 			QUARORIO_LevelManager.instance.getExecutedMovements();
 		if (m_totalCoins < 3)
 		{

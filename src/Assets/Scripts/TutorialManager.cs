@@ -3,10 +3,15 @@ using UnityEngine;
 public class TutorialManager : MonoBehaviour {
 	static public TutorialManager instance;
 	static private float s_tutorialTime = 6.0f;
-	public UIWidget m_tutorialParent;
-	public Tutorial[] m_tutorials;
 
-	private Tutorial m_currentTutorial;
+	public enum Tutorial {
+		Swip, Magnet, BreakBlock, Ascendor, CannonBalls, Pillow, Turns, Skip, BreakBlock2, TimeObject,
+		Fork, BreakBlock3, Mindless, Swip2, Bomb, LevelCopy, Capucha, WindowsRoom, Magnet2, Timer, Hidden,
+	}
+	public UIWidget m_tutorialParent;
+	public global::Tutorial[] m_tutorials;
+
+	private global::Tutorial m_currentTutorial;
 	private int m_lastTutorialNumber;
 	private float m_timer;
 	private bool m_canCloseTutorial;
@@ -17,7 +22,7 @@ public class TutorialManager : MonoBehaviour {
 	}
 
 	void Update () {
-		if( m_currentTutorial != null && m_currentTutorial.m_closeType == Tutorial.CloseType.Time ) {
+		if( m_currentTutorial != null && m_currentTutorial.m_closeType == global::Tutorial.CloseType.Time ) {
 			m_timer += Time.deltaTime;
 
 			if( s_tutorialTime <= m_timer ) {
@@ -72,7 +77,12 @@ public class TutorialManager : MonoBehaviour {
 			"oncomplete", "canCloseTutorial") );
 	}
 
-	public void closeTutorial( Tutorial.CloseType type ) 
+	public void showTutorial( Tutorial tutorial )
+	{
+		showTutorial( (int)tutorial );
+	}
+
+	public void closeTutorial( global::Tutorial.CloseType type ) 
 	{
 		if( m_canCloseTutorial == true && m_currentTutorial != null && m_currentTutorial.m_closeType == type ) {
 			closeCurrentTutorial();

@@ -161,7 +161,7 @@ public class ProfileData : MonoBehaviour {
 		
 		if((level+1)%5 == 0) {
 			Dictionary<string, string> eventPars = new Dictionary<string, string>();
-			int bigLevel = (QUARORIO_LevelManager.instance.m_world+1)*100+level+1;
+			int bigLevel = (world+1)*100+level+1;
 			eventPars.Add("Level", ""+bigLevel);
 			FlurryAndroid.logEvent("Unlock Level", eventPars);
 		}
