@@ -80,8 +80,8 @@ namespace Host
 		static void Swipe(string direction)
 		{
 			Vector2 from = new Vector2(Screen.width / 2, Screen.height / 2);
-			Vector2 step = direction == "left" ? new Vector2(-40, 0) : direction == "right" ? new Vector2(40, 0)
-				: direction == "up" ? new Vector2(0, 40) : direction == "down" ? new Vector2(0, -40)
+			Vector2 step = direction == "left" ? new Vector2(-80, 0) : direction == "right" ? new Vector2(80, 0)
+				: direction == "up" ? new Vector2(0, 80) : direction == "down" ? new Vector2(0, -80)
 				: throw new ArgumentException("unknown direction " + direction);
 			Engine.SetFinger(true, from);
 			Frames(1);
