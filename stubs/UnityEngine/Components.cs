@@ -36,14 +36,8 @@ namespace UnityEngine {
 		public AudioClip clip;
 		public float volume = 1f;
 		public bool loop, mute;
-		float m_end = -1f;
-
-		public bool isPlaying {
-			get { return m_end >= 0f && (loop || Time.time < m_end); }
-		}
 
 		public void Play() {
-			m_end = Time.time + (clip != null ? clip.length : 0f);
 			if (!mute) {
 				Engine.Print("play " + (clip != null ? clip.name : "nothing") + " " + volume.ToString("0.##", CultureInfo.InvariantCulture));
 			}

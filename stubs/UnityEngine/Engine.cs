@@ -144,10 +144,6 @@ namespace UnityEngine {
 			Input.pressed.Add(key);
 		}
 
-		public static void SetAxis(string axis, float value) {
-			Input.axes[axis] = value;
-		}
-
 		public static void SetDeviceOrientation(DeviceOrientation o) {
 			Input.deviceOrientation = o;
 		}

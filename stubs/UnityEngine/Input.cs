@@ -1,4 +1,4 @@
-// Stand-in for Unity's engine (UnityEngine): Input (keys, axes, tilt and the one finger, all set by the
+// Stand-in for Unity's engine (UnityEngine): Input (keys, tilt and the one finger, all set by the
 // host through Engine), Time (advanced by the host's frames) and Screen.
 using System.Collections.Generic;
 
@@ -20,7 +20,6 @@ namespace UnityEngine {
 
 	public static class Input {
 		internal static readonly HashSet<KeyCode> pressed = new HashSet<KeyCode>();
-		internal static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 		static readonly HashSet<KeyCode> s_down = new HashSet<KeyCode>();
 		internal static bool button;
 
@@ -30,7 +29,6 @@ namespace UnityEngine {
 		internal static void Reset() {
 			pressed.Clear();
 			s_down.Clear();
-			axes.Clear();
 			button = false;
 			mousePosition = Vector3.zero;
 			deviceOrientation = DeviceOrientation.Portrait;
@@ -51,9 +49,9 @@ namespace UnityEngine {
 			return s_down.Contains(key);
 		}
 
+		// the phone has no keyboard axes: the tilt comes through deviceOrientation
 		public static float GetAxis(string axisName) {
-			float value;
-			return axes.TryGetValue(axisName, out value) ? value : 0f;
+			return 0f;
 		}
 
 		public static bool GetMouseButton(int button) {

@@ -22,14 +22,6 @@ namespace UnityEngine {
 		public float sqrMagnitude { get { return x * x + y * y; } }
 		public float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
 
-		public Vector2 normalized {
-			get {
-				Vector2 v = this;
-				v.Normalize();
-				return v;
-			}
-		}
-
 		public void Normalize() {
 			float m = magnitude;
 			this = m > 1e-5f ? this / m : zero;
@@ -41,7 +33,6 @@ namespace UnityEngine {
 		}
 
 		public static float Dot(Vector2 a, Vector2 b) { return a.x * b.x + a.y * b.y; }
-		public static float Distance(Vector2 a, Vector2 b) { return (a - b).magnitude; }
 
 		public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
 		public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
@@ -84,14 +75,6 @@ namespace UnityEngine {
 		public float sqrMagnitude { get { return x * x + y * y + z * z; } }
 		public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
 
-		public Vector3 normalized {
-			get {
-				Vector3 v = this;
-				v.Normalize();
-				return v;
-			}
-		}
-
 		public void Normalize() {
 			float m = magnitude;
 			this = m > 1e-5f ? this / m : zero;
@@ -104,7 +87,6 @@ namespace UnityEngine {
 		}
 
 		public static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
-		public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
 
 		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
 		public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
