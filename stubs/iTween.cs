@@ -143,15 +143,12 @@ public class iTween : MonoBehaviour {
 			m_to = Float("to", 0f);
 			break;
 		case Kind.MoveTo:
-			bool local = m_args.ContainsKey("islocal") && (bool)m_args["islocal"];
-			m_fromVec = local ? transform.localPosition : transform.position;
-			m_toVec = m_args.ContainsKey("position") ? (Vector3)m_args["position"] : m_fromVec;
-			m_toVec = new Vector3(Float("x", m_toVec.x), Float("y", m_toVec.y), Float("z", m_toVec.z));
+			m_fromVec = transform.position;
+			m_toVec = new Vector3(Float("x", m_fromVec.x), Float("y", m_fromVec.y), Float("z", m_fromVec.z));
 			break;
 		case Kind.MoveBy:
 		case Kind.RotateBy:
-			Vector3 amount = m_args.ContainsKey("amount") ? (Vector3)m_args["amount"] : Vector3.zero;
-			m_toVec = new Vector3(Float("x", amount.x), Float("y", amount.y), Float("z", amount.z));
+			m_toVec = new Vector3(Float("x", 0f), Float("y", 0f), Float("z", 0f));
 			if (m_kind == Kind.RotateBy) {
 				m_toVec = m_toVec * 360f;
 			}
@@ -177,11 +174,7 @@ public class iTween : MonoBehaviour {
 			break;
 		case Kind.MoveTo:
 			Vector3 pos = percentage >= 1f ? m_toVec : m_fromVec + (m_toVec - m_fromVec) * k;
-			if (m_args.ContainsKey("islocal") && (bool)m_args["islocal"]) {
-				transform.localPosition = pos;
-			} else {
-				transform.position = pos;
-			}
+			transform.position = pos;
 			break;
 		case Kind.MoveBy:
 		case Kind.RotateBy:
@@ -207,7 +200,7 @@ public class iTween : MonoBehaviour {
 		m_percentage = m_reverse ? 0f : 1f;
 		Apply(m_percentage);
 		if (m_loop == LoopType.none) {
-			Send("oncomplete", m_args.ContainsKey("oncompleteparams") ? m_args["oncompleteparams"] : null);
+			Send("oncomplete", null);
 			Dispose();
 			return;
 		}
