@@ -1,4 +1,5 @@
 // The world selection, level selection, intro and ending scenes.
+using System;
 using UnityEngine;
 
 namespace Host
@@ -101,18 +102,24 @@ namespace Host
 			}
 		}
 
+		// a cutscene's frames, hidden until their time: Frame1, Frame2, ...
+		static UIWidget[] CutsceneFrames(int count)
+		{
+			UIWidget[] frames = new UIWidget[count];
+			for (int i = 0; i < count; i++)
+			{
+				frames[i] = Add<UITexture>(null, "Frame" + (i + 1));
+				frames[i].alpha = 0;
+			}
+			return frames;
+		}
+
 		static void BuildIntro()
 		{
 			MenuCamera();
 			IntroController intro = Obj("Intro").AddComponent<IntroController>();
-			intro.m_framesWidgets = new UIWidget[4];
-			intro.m_frames = new GameObject[4];
-			for (int i = 0; i < intro.m_frames.Length; i++)
-			{
-				intro.m_framesWidgets[i] = Add<UITexture>(null, "Frame" + (i + 1));
-				intro.m_framesWidgets[i].alpha = 0;
-				intro.m_frames[i] = intro.m_framesWidgets[i].gameObject;
-			}
+			intro.m_framesWidgets = CutsceneFrames(4);
+			intro.m_frames = Array.ConvertAll(intro.m_framesWidgets, w => w.gameObject);
 			intro.m_title = Add<UITexture>(null, "Title");
 			intro.m_title.alpha = 0;
 			intro.m_whiteFade = Add<UITexture>(null, "WhiteFade");
@@ -126,14 +133,8 @@ namespace Host
 		{
 			MenuCamera();
 			EndingController ending = Obj("Ending").AddComponent<EndingController>();
-			ending.m_framesWidgets = new UIWidget[3];
-			ending.m_frames = new GameObject[3];
-			for (int i = 0; i < ending.m_frames.Length; i++)
-			{
-				ending.m_framesWidgets[i] = Add<UITexture>(null, "Frame" + (i + 1));
-				ending.m_framesWidgets[i].alpha = 0;
-				ending.m_frames[i] = ending.m_framesWidgets[i].gameObject;
-			}
+			ending.m_framesWidgets = CutsceneFrames(3);
+			ending.m_frames = Array.ConvertAll(ending.m_framesWidgets, w => w.gameObject);
 			ending.barraNegra_up = Obj("BarUp", null, 0, 2.4f);
 			ending.barraNegra_down = Obj("BarDown", null, 0, -2.4f);
 			ending.m_title = Add<UITexture>(null, "Title");
