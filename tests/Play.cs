@@ -91,7 +91,7 @@ public class Play : IDisposable
 	// level value as ProfileData keeps it: coins << 25 | blocked << 24 | score
 	public static string Fused(int world, int level, int coins, bool blocked = false, int score = 0)
 	{
-		return "levelFused" + world + level + "=" + (coins << 25 | (blocked ? 1 : 0) << 24 | score);
+		return "levelFused" + world + "_" + level + "=" + (coins << 25 | (blocked ? 1 : 0) << 24 | score);
 	}
 
 	// the game prints a script's exception instead of throwing it

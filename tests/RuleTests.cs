@@ -95,6 +95,27 @@ public class RuleTests
 	}
 
 	[Fact]
+	public void LevelCoinsAreRestoredUnderTheirOwnWorldAndLevel()
+	{
+		using Play p = new Play();
+		p.Run("wait 1");
+		ProfileData.instance.setLevelCoins(1, 10, 3);
+		p.Restart();
+		p.Run("wait 1");
+		Assert.Equal(3, ProfileData.instance.m_totalCoins);
+		p.NoException();
+	}
+
+	[Fact]
+	public void OneSwipeAfterASphereTapMovesToTheNextDoor()
+	{
+		using Play p = new Play();
+		p.Run("load worldSelection_MED", "wait 2", "tap Sphere5", "wait 1", "swipe right", "wait 1");
+		Assert.Equal(0, Play.Pos("Door4").x, 2);
+		p.NoException();
+	}
+
+	[Fact]
 	public void DoorsOpenAtTheirPricesAndTheLastDoorEndsAt550()
 	{
 		int[] prices = { 40, 80, 170, 240 };

@@ -105,7 +105,7 @@ public class ProfileData : MonoBehaviour {
 		m_muteSound = GetInt("m_muteSound", m_muteSound?1:0) == 1;
 		for(int i = 0; i < s_worldsCount; i++) {
 			for(int j = 0; j < s_levelsCount; j++) {
-				string fusedKey = "levelFused"+i+""+j;
+				string fusedKey = "levelFused"+i+"_"+j;
 				int fused= m_levelCoins[i, j] << 25 | (m_levelBlocked[i, j]?1:0) << 24 | m_levelScore[i, j];
 				fused = GetInt(fusedKey, fused);
 				m_levelScore[i, j] = ( fused & 0x00FFFFFF ); 
@@ -122,7 +122,7 @@ public class ProfileData : MonoBehaviour {
 
 	}
 	void saveLevelFusedValues(int world, int level) {
-		string fusedKey = "levelFused"+world+""+level;
+		string fusedKey = "levelFused"+world+"_"+level;
 		int fused= m_levelCoins[world, level] << 25 | (m_levelBlocked[world, level]?1:0) << 24 | m_levelScore[world, level];
 		SetInt(fusedKey, fused);
 	}

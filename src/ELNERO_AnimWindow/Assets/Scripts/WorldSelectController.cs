@@ -131,6 +131,7 @@ public class WorldSelectController : MonoBehaviour {
 
 
                 SphereBar.instance.Activate(i);
+                currentDoor = i;
             }
         }
 
