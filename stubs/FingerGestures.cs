@@ -23,13 +23,10 @@ public class FingerGestures : MonoBehaviour {
 	const float c_dragThreshold = 5f;		// pixels before a press becomes a drag
 	const float c_minSwipeDistance = 50f;	// pixels
 	const float c_minSwipeVelocity = 100f;	// pixels per second
-	const float c_multiTapInterval = 0.3f;	// seconds between taps counted together
-	const float c_multiTapDistance = 25f;	// pixels between taps counted together
 
 	bool m_down, m_dragging;
-	Vector2 m_startPos, m_lastPos, m_lastTapPos;
-	float m_startTime, m_lastTapTime = -1f;
-	int m_tapCount;
+	Vector2 m_startPos, m_lastPos;
+	float m_startTime;
 
 	void Update() {
 		bool down = Input.GetMouseButton(0);
@@ -59,13 +56,8 @@ public class FingerGestures : MonoBehaviour {
 		float distance = move.magnitude;
 		float elapsed = Mathf.Max(Time.realtimeSinceStartup - m_startTime, 0.001f);
 		if (!m_dragging) {
-			float now = Time.realtimeSinceStartup;
-			bool sameSpot = (pos - m_lastTapPos).magnitude <= c_multiTapDistance;
-			m_tapCount = m_lastTapTime >= 0f && now - m_lastTapTime <= c_multiTapInterval && sameSpot ? m_tapCount + 1 : 1;
-			m_lastTapTime = now;
-			m_lastTapPos = pos;
 			if (OnFingerTap != null) {
-				OnFingerTap(0, pos, m_tapCount);
+				OnFingerTap(0, pos, 1);
 			}
 		} else if (distance >= c_minSwipeDistance && distance / elapsed >= c_minSwipeVelocity) {
 			SwipeDirection direction;

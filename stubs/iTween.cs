@@ -6,8 +6,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 public class iTween : MonoBehaviour {
-	public enum EaseType { linear, easeOutSine, easeInOutSine, easeOutCubic, easeOutExpo, easeInOutExpo, easeOutBack, easeInOutBack }
-	public enum LoopType { none, loop, pingPong }
+	public enum EaseType { linear, easeOutSine, easeOutCubic, easeOutExpo, easeInOutExpo, easeInOutBack }
+	public enum LoopType { none, pingPong }
 
 	enum Kind { Value, MoveTo, MoveBy, RotateBy, FadeTo }
 
@@ -204,12 +204,7 @@ public class iTween : MonoBehaviour {
 			Dispose();
 			return;
 		}
-		if (m_loop == LoopType.pingPong) {
-			m_reverse = !m_reverse;
-		} else {
-			m_percentage = 0f;
-			Apply(0f);
-		}
+		m_reverse = !m_reverse;
 		m_runningTime = 0f;
 		m_delayTimer = 0f;
 		m_waiting = true;
@@ -255,8 +250,6 @@ public class iTween : MonoBehaviour {
 		switch (ease) {
 		case EaseType.easeOutSine:
 			return Mathf.Sin(v * Mathf.PI / 2f);
-		case EaseType.easeInOutSine:
-			return (1f - Mathf.Cos(Mathf.PI * v)) / 2f;
 		case EaseType.easeOutCubic:
 			v -= 1f;
 			return v * v * v + 1f;
@@ -265,9 +258,6 @@ public class iTween : MonoBehaviour {
 		case EaseType.easeInOutExpo:
 			v *= 2f;
 			return v < 1f ? Mathf.Pow(2f, 10f * (v - 1f)) / 2f : (2f - Mathf.Pow(2f, -10f * (v - 1f))) / 2f;
-		case EaseType.easeOutBack:
-			v -= 1f;
-			return v * v * ((s + 1f) * v + s) + 1f;
 		case EaseType.easeInOutBack:
 			const float s2 = s * 1.525f;
 			v *= 2f;

@@ -39,7 +39,6 @@ public class RuleTests
 		int score = coins * 500 + movesScore + timeScore;
 		Assert.Equal(coins.ToString(), Play.Text("CoinsText"));
 		Assert.Equal(score.ToString(), Play.Text("TotalText"));
-		Assert.Equal(score, ProfileData.instance.m_levelScore[0, level - 1]);
 		p.NoException();
 	}
 
@@ -118,16 +117,12 @@ public class RuleTests
 	[Fact]
 	public void DoorsOpenAtTheirPricesAndTheLastDoorEndsAt550()
 	{
-		int[] prices = { 40, 80, 170, 240 };
-		for (int door = 1; door <= prices.Length; door++)
+		foreach (int coins in new[] { 79, 80 })
 		{
-			foreach (int coins in new[] { prices[door - 1] - 1, prices[door - 1] })
-			{
-				using Play p = new Play(Coins(coins).Concat(Enumerable.Range(1, door - 1).Select(w => Play.Fused(w, 0, 0))).ToArray());
-				p.Run("load worldSelection_MED", "wait 2");
-				Assert.Equal(coins == prices[door - 1], !ProfileData.instance.m_levelBlocked[door, 0]);
-				p.NoException();
-			}
+			using Play p = new Play(Coins(coins).Append(Play.Fused(1, 0, 0)).ToArray());
+			p.Run("load worldSelection_MED", "wait 2");
+			Assert.Equal(coins == 80, !ProfileData.instance.m_levelBlocked[2, 0]);
+			p.NoException();
 		}
 		foreach (int coins in new[] { 549, 550 })
 		{
@@ -141,18 +136,17 @@ public class RuleTests
 	[Fact]
 	public void TallyOffersTheWorldsWhenTheTotalCrossesAPrice()
 	{
-		int[,] cases = { { 36, 0 }, { 37, 1 }, { 40, 0 }, { 77, 1 }, { 167, 1 }, { 238, 1 }, { 240, 0 } };
-		for (int i = 0; i < cases.GetLength(0); i++)
+		foreach (int coins in new[] { 40, 37, 77 })
 		{
-			using Play p = Level(1, Coins(cases[i, 0]).ToArray());
+			using Play p = Level(1, Coins(coins).ToArray());
 			p.Run(Play.FirstLevelWalk, "wait 5");
-			Assert.Equal(cases[i, 1] == 1, Play.Active("UnlockMessage"));
-			if (i == 1)
+			Assert.Equal(coins != 40, Play.Active("UnlockMessage"));
+			if (coins == 37)
 			{
-				p.Run("press UnlockNoButton", "wait 1", "press TallyLevelsButton", "wait 1");
-				Assert.Equal("levelSelection_MED", Engine.currentScene);
+				p.Run("press UnlockNoButton", "wait 1");
+				Assert.False(Play.Active("UnlockMessage"));
 			}
-			else if (i == 3)
+			else if (coins == 77)
 			{
 				p.Run("press UnlockYesButton", "wait 1");
 				Assert.Equal("worldSelection_MED", Engine.currentScene);

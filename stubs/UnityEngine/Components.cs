@@ -1,5 +1,5 @@
 // Stand-in for Unity's engine (UnityEngine): the plain components the scripts use - Animator (keeps
-// what is set), audio (Play prints the clip and volume), renderers and TextMesh.
+// the triggers set), audio (Play prints the clip and volume), renderers and TextMesh.
 using System.Collections.Generic;
 using System.Globalization;
 
@@ -7,19 +7,12 @@ namespace UnityEngine {
 	public class Animator : Behaviour {
 		public float speed = 1f;
 		public readonly List<string> triggers = new List<string>();
-		readonly Dictionary<string, float> m_floats = new Dictionary<string, float>();
 
 		public void SetTrigger(string name) {
 			triggers.Add(name);
 		}
 
 		public void SetFloat(string name, float value) {
-			m_floats[name] = value;
-		}
-
-		public float GetFloat(string name) {
-			float value;
-			return m_floats.TryGetValue(name, out value) ? value : 0f;
 		}
 	}
 

@@ -4,18 +4,14 @@ using System.Collections.Generic;
 
 namespace UnityEngine {
 	public enum KeyCode {
-		None = 0,
 		Escape = 27,
 	}
 
 	public enum DeviceOrientation {
-		Unknown,
 		Portrait,
 		PortraitUpsideDown,
 		LandscapeLeft,
 		LandscapeRight,
-		FaceUp,
-		FaceDown,
 	}
 
 	public static class Input {
@@ -63,7 +59,6 @@ namespace UnityEngine {
 		static float s_timeScale = 1f;
 
 		public static float deltaTime { get; private set; }
-		public static float unscaledDeltaTime { get; private set; }
 		public static float time { get; private set; }
 		public static float realtimeSinceStartup { get; private set; }
 
@@ -73,12 +68,11 @@ namespace UnityEngine {
 		}
 
 		internal static void Reset() {
-			deltaTime = unscaledDeltaTime = time = realtimeSinceStartup = 0f;
+			deltaTime = time = realtimeSinceStartup = 0f;
 			s_timeScale = 1f;
 		}
 
 		internal static void Advance(float dt) {
-			unscaledDeltaTime = dt;
 			deltaTime = dt * s_timeScale;
 			time += deltaTime;
 			realtimeSinceStartup += dt;

@@ -82,9 +82,6 @@ namespace UnityEngine {
 
 		public Transform transform { get; private set; }
 
-		public GameObject() : this("New Game Object") {
-		}
-
 		public GameObject(string name) {
 			this.name = name;
 			transform = new Transform();
@@ -118,10 +115,6 @@ namespace UnityEngine {
 			}
 		}
 
-		public static GameObject Find(string name) {
-			return Engine.Find(go => go.name == name);
-		}
-
 		public bool CompareTag(string tag) {
 			return this.tag == tag;
 		}
@@ -150,15 +143,6 @@ namespace UnityEngine {
 				}
 			}
 			return default(T);
-		}
-
-		public Component GetComponent(Type type) {
-			foreach (Component c in components) {
-				if (type.IsInstanceOfType(c) && !c.dead) {
-					return c;
-				}
-			}
-			return null;
 		}
 
 		public T[] GetComponents<T>() {
@@ -209,25 +193,12 @@ namespace UnityEngine {
 			set { gameObject.name = value; }
 		}
 
-		public string tag {
-			get { return gameObject.tag; }
-			set { gameObject.tag = value; }
-		}
-
 		public Renderer renderer {
 			get { return gameObject.GetComponent<Renderer>(); }
 		}
 
-		public bool CompareTag(string tag) {
-			return gameObject.CompareTag(tag);
-		}
-
 		public T GetComponent<T>() {
 			return gameObject.GetComponent<T>();
-		}
-
-		public Component GetComponent(Type type) {
-			return gameObject.GetComponent(type);
 		}
 
 		public T GetComponentInChildren<T>() {
@@ -236,10 +207,6 @@ namespace UnityEngine {
 
 		public T[] GetComponentsInChildren<T>() {
 			return gameObject.GetComponentsInChildren<T>();
-		}
-
-		public void SendMessage(string methodName, object value = null) {
-			gameObject.SendMessage(methodName, value);
 		}
 	}
 
