@@ -121,7 +121,6 @@ namespace Host
 		{
 			T actor = Obj(name).AddComponent<T>();
 			actor.m_myAnimator = Model(actor.gameObject);
-			actor.m_model = actor.m_myAnimator.gameObject;
 			actor.m_soundMove = Clip(sound + "_move", 0.3f);
 			actor.m_soundDeath = Clip(sound + "_death", 1.0f);
 			Sensor<TTrigger>(actor.gameObject, tag);

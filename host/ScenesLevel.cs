@@ -125,7 +125,6 @@ namespace Host
 			tally.m_googleButton.SetActive(false);
 			tally.m_googleLeaderboardsButton = tally.m_tallyButtons[6].gameObject;
 			tally.m_googleLeaderboardsButton.SetActive(false);
-			tally.m_gameCenterButton = tally.m_tallyButtons[7].gameObject;
 			tally.m_googleIcon = Hidden("GoogleIcon", front);
 			GameObject unlock = Obj("UnlockMessage", parent);
 			tally.m_unlockMessageParent = unlock;

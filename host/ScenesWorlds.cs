@@ -58,7 +58,6 @@ namespace Host
 				ws.sphereList[i] = sphere;
 				bar.spheresRed[i] = Obj("SphereRed", sphere);
 			}
-			bar.spheresEmpty = ws.sphereList;
 			ws.m_fadeTexture = Fade(null, 1);
 			ws.m_totalCoins = Add<UILabel>(null, "TotalCoins", 0, 2.5f);
 			ws.m_buttons = new UIButton[] { Button(null, "BackButton", ws, "backButtonPressed", -1.4f, 2.6f) };
