@@ -1,4 +1,5 @@
-// The host's commands: touches, keys, tilts and focus fed to the stand-in engine, and what `show` prints.
+// The host's commands: touches, keys, tilts and focus fed to the stand-in engine, and what `show` prints;
+// the device's screen and language come from $SCREEN (WxH) and $LANGUAGE (a SystemLanguage name).
 using System;
 using System.Globalization;
 using System.Linq;
@@ -13,9 +14,18 @@ namespace Host
 		public static void Start(string playerPrefsPath)
 		{
 			Engine.Reset(playerPrefsPath);
-			Screen.SetResolution(480, 800, true);
+			string[] screen = Setting("SCREEN", "480x800").Split('x');
+			Screen.SetResolution(int.Parse(screen[0]), int.Parse(screen[1]), true);
+			Application.systemLanguage = Enum.TryParse(Setting("LANGUAGE", "English"), out SystemLanguage language)
+				? language : SystemLanguage.Unknown;
 			Scenes.Register();
 			Engine.LoadScene(Scenes.Boot);
+		}
+
+		static string Setting(string name, string fallback)
+		{
+			string value = Environment.GetEnvironmentVariable(name);
+			return string.IsNullOrEmpty(value) ? fallback : value;
 		}
 
 		public static void Frames(int count)
@@ -44,6 +54,11 @@ namespace Host
 				break;
 			case "tap":
 				Vector2 pos = w.Length > 2 ? new Vector2(Number(w[1]), Number(w[2])) : ScreenPosition(Find(w[1]));
+				if (pos.x < 0 || pos.x > Screen.width || pos.y < 0 || pos.y > Screen.height)
+				{
+					Engine.Print("off screen: " + w[1]);
+					break;
+				}
 				Engine.SetFinger(true, pos);
 				Frames(1);
 				Engine.SetFinger(false, pos);
@@ -68,8 +83,20 @@ namespace Host
 			case "load":
 				Application.LoadLevel(w[1]);
 				break;
+			case "signout":
+				Social.SignOut();
+				break;
+			case "click":
+				GUILayout.clicked = line.Substring(line.IndexOf(' ') + 1);
+				foreach (GameObject go in Engine.Objects().Where(o => o.activeInHierarchy))
+					go.SendMessage("OnGUI");
+				GUILayout.clicked = null;
+				break;
 			case "show":
-				Show();
+				if (w.Length > 1)
+					Show(Find(w[1]), "");
+				else
+					Show();
 				return;
 			default:
 				throw new ArgumentException("unknown command " + w[0]);
@@ -128,6 +155,26 @@ namespace Host
 				}
 				go.SendMessage("OnGUI");
 			}
+		}
+
+		// the object and its active descendants, indented under their parent
+		static void Show(GameObject go, string indent)
+		{
+			string line = indent + go.name + " " + go.transform.position;
+			Vector3 turn = go.transform.eulerAngles;
+			if (!turn.Equals(Vector3.zero))
+				line += " turn " + turn;
+			UIWidget widget = go.GetComponent<UIWidget>();
+			if (widget != null)
+				line += " alpha " + widget.alpha.ToString("0.##", CultureInfo.InvariantCulture);
+			if (widget is UILabel label)
+				line += ": " + label.text;
+			TextMesh mesh = go.GetComponent<TextMesh>();
+			if (mesh != null)
+				line += ": " + mesh.text;
+			Engine.Print(line);
+			foreach (Transform child in go.transform.children.Where(c => c.gameObject.activeSelf))
+				Show(child.gameObject, indent + "  ");
 		}
 	}
 }

@@ -1,4 +1,5 @@
 // One test per job of JOBS.md (job 8, the level elements, is in ElementTests.cs), through the host's scenes.
+using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -8,8 +9,9 @@ public class JobTests
 	[Fact]
 	public void StartUpGoesThroughBothSplashScreensToTheMainMenu()
 	{
+		Environment.SetEnvironmentVariable("LANGUAGE", "Spanish");
 		using Play p = new Play();
-		Application.systemLanguage = SystemLanguage.Spanish;
+		Environment.SetEnvironmentVariable("LANGUAGE", null);
 		p.Run("wait 1");
 		Assert.Equal("boot", Engine.currentScene);
 		Assert.InRange(Play.Script<UIProgressBar>("ProgressBar").value, 0.4f, 0.6f);
@@ -22,15 +24,19 @@ public class JobTests
 		p.Run("load Cargando", "wait 1");
 		Assert.Equal(new[] { "scene Cargando", "scene main_MED" }, p.lines.Where(l => l.StartsWith("scene")).TakeLast(2));
 		p.NoException();
+		Environment.SetEnvironmentVariable("SCREEN", "320x480");
+		using Play low = new Play();
+		Environment.SetEnvironmentVariable("SCREEN", null);
+		low.Run("wait 6");
+		Assert.Equal("main", Engine.currentScene);
+		low.NoException();
 	}
 
 	[Fact]
 	public void MainMenuOpensPagesSignsInAndPlays()
 	{
 		using Play p = new Play();
-		p.Run("wait 1");
-		Play.SignOut();
-		p.Run("load main_MED", "wait 1");
+		p.Run("wait 1", "signout", "load main_MED", "wait 1");
 		Assert.True(Play.Active("GoogleButton"));
 		p.Run("press FacebookButton", "press TwitterButton", "press GoogleButton", "wait 5");
 		Assert.True(p.Printed("url https://www.facebook.com/ExampleStudio"));
@@ -93,9 +99,9 @@ public class JobTests
 		Assert.Equal(0, Play.Pos("Door1").x, 2);
 		p.Run("down 400 400", "move 300 400", "move 200 400", "move 100 400", "move 40 400", "up 40 400", "wait 1");
 		Assert.Equal(0, Play.Pos("Door2").x, 2);
-		p.Run("tap Door3", "wait 1");
+		p.Run("swipe left", "wait 1", "tap Door3", "wait 1");
 		Assert.Equal("You need 40 more coins to open this world.", Play.Text("CoinsText"));
-		p.Run("press CoinsOkButton", "wait 1", "tap Door6", "wait 1");
+		p.Run("press CoinsOkButton", "wait 1", "tap Sphere6", "wait 1", "tap Door6", "wait 1");
 		Assert.False(Play.Active("CoinsMessage"));
 		Assert.Equal("Would you rate Kermix in the store?", Play.Text("RateText"));
 		p.Run("press RateNoButton", "wait 1", "press BackButton", "wait 1");
@@ -194,9 +200,7 @@ public class JobTests
 	public void TallyCountsInSharesSignsInAndGoesNext()
 	{
 		using Play p = new Play("selectedWorld=1", "selectedLevel=1");
-		p.Run("wait 1");
-		Play.SignOut();
-		p.Run("load TestLevel", "wait 1");
+		p.Run("wait 1", "signout", "load TestLevel", "wait 1");
 		p.Run(Play.FirstLevelWalk, "wait 6");
 		Assert.Equal(new[] { "3", "6" }, new[] { Play.Text("CoinsText"), Play.Text("MovesText") });
 		Assert.True(Play.Active("TallyCoin1") && Play.Active("TallyCoin2") && Play.Active("TallyCoin3"));
@@ -244,9 +248,7 @@ public class JobTests
 	public void AchievementIsReportedAndKeptOnlyWhenSignedIn()
 	{
 		using Play p = new Play();
-		p.Run("wait 1");
-		Play.SignOut();
-		p.Run("load main_MED", "wait 1", "press SettingsButton", "wait 1", "press CreditsButton", "press CloseCreditsButton");
+		p.Run("wait 1", "signout", "load main_MED", "wait 1", "press SettingsButton", "wait 1", "press CreditsButton", "press CloseCreditsButton");
 		Assert.False(ProfileData.instance.isAchievementUnlocked(AchievementManager.Achievements.WatchCredits));
 		p.Run("press CloseSettingsButton", "wait 1", "press GoogleButton", "press SettingsButton", "wait 1", "press CreditsButton");
 		Assert.Equal(1, p.Count("Social: progress ACHIEVEMENT_ID_WATCH_CREDITS 100"));
@@ -312,6 +314,8 @@ public class JobTests
 		Assert.Contains(turn.SkipWhile(v => v < 89), v => v < 1);
 		p.Run("show");
 		Assert.True(p.Printed("gui label: iTween can spin") && p.Printed("gui button: http://itween.pixelplacement.com"));
+		p.Run("click http://itween.pixelplacement.com");
+		Assert.True(p.Printed("url http://itween.pixelplacement.com"));
 		p.NoException();
 	}
 }

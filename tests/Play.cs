@@ -83,11 +83,6 @@ public class Play : IDisposable
 		return lines.Count(l => l.Contains(text));
 	}
 
-	public static void SignOut()
-	{
-		Social.localUser.GetType().GetProperty("authenticated").SetValue(Social.localUser, false);
-	}
-
 	// level value as ProfileData keeps it: coins << 25 | blocked << 24 | score
 	public static string Fused(int world, int level, int coins, bool blocked = false, int score = 0)
 	{

@@ -232,7 +232,7 @@ public class RuleTests
 	[InlineData("press SettingsButton;wait 1;press ResetButton", "ResetMessage off")]
 	[InlineData("press SettingsButton;wait 1;press CreditsButton", "CreditsScreen off")]
 	[InlineData("press PlayButton", "scene main_MED")]
-	[InlineData("press PlayButton;wait 1;tap Door2", "CoinsMessage off")]
+	[InlineData("press PlayButton;wait 1;swipe left;wait 1;tap Door2", "CoinsMessage off")]
 	[InlineData("press PlayButton;wait 1;tap Door1", "scene worldSelection_MED")]
 	[InlineData("load TestLevel", "PauseParent on")]
 	[InlineData("load TestLevel;wait 1;press MenuButton", "PauseParent off")]

@@ -138,15 +138,17 @@ namespace UnityEngine {
 		}
 	}
 
-	// OnGUI's drawing is printed; no button is ever clicked
+	// OnGUI's drawing is printed; a button is clicked when the host's pass clicks its text
 	public static class GUILayout {
+		internal static string clicked;
+
 		public static void Label(string text) {
 			Engine.Print("gui label: " + text);
 		}
 
 		public static bool Button(string text) {
 			Engine.Print("gui button: " + text);
-			return false;
+			return text == clicked;
 		}
 
 		public static void BeginHorizontal() {

@@ -65,7 +65,7 @@ namespace UnityEngine {
 			Input.Reset();
 			Screen.SetResolution(480, 800, true);
 			Random.Reset();
-			Social.Reset();
+			Social.SignOut();
 			Application.systemLanguage = SystemLanguage.English;
 			PlayerPrefs.Load(playerPrefsPath);
 		}

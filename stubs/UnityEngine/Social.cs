@@ -1,5 +1,6 @@
 // Stand-in for Unity's engine (UnityEngine): Social, the sign-in service - the local user signs in at
-// once; reports call back true while signed in; what is reported or shown is printed.
+// once (the host can sign the player out); reports call back true while signed in; what is reported or
+// shown is printed.
 using System;
 using UnityEngine.SocialPlatforms;
 
@@ -32,7 +33,7 @@ namespace UnityEngine {
 			get { return s_user; }
 		}
 
-		internal static void Reset() {
+		internal static void SignOut() {
 			s_user.authenticated = false;
 		}
 
