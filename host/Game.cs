@@ -72,7 +72,7 @@ namespace Host
 					Engine.Print("not pressed: " + w[1]);
 				break;
 			case "key":
-				Engine.PressKey(w[1] == "escape" ? KeyCode.Escape : (KeyCode)Enum.Parse(typeof(KeyCode), w[1], true));
+				Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true));
 				break;
 			case "tilt":
 				Engine.SetDeviceOrientation((DeviceOrientation)Enum.Parse(typeof(DeviceOrientation), w[1], true));

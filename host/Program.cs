@@ -1,7 +1,6 @@
 // The host: plays Unity's part. It starts the game at its boot scene, then reads commands from
 // standard input, one a line, and runs frames of 1/30 s after each (see README).
 using System;
-using System.Globalization;
 using UnityEngine;
 
 namespace Host

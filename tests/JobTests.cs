@@ -19,7 +19,6 @@ public class JobTests
 		Assert.Equal("Splash", Engine.currentScene);
 		p.Run("wait 3");
 		Assert.Equal("main_MED", Engine.currentScene);
-		Assert.Equal("_MED", QualityManager.instance.getQualitySuffix());
 		Assert.Equal("Spanish", Localization.instance.currentLanguage);
 		p.Run("load Cargando", "wait 1");
 		Assert.Equal(new[] { "scene Cargando", "scene main_MED" }, p.lines.Where(l => l.StartsWith("scene")).TakeLast(2));

@@ -1,6 +1,6 @@
 // Stand-in for NGUI (Tasharen's UI plug-in): Localization, the game's strings by key. English comes from
-// Localization.txt (copied beside the host); another language reads Localization_<Language>.txt, and a
-// language without its file falls back to English. A key with no string returns the key itself.
+// Localization.txt (copied beside the host); the game has no other language's strings, so every other
+// language falls back to English. A key with no string returns the key itself.
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
@@ -42,28 +42,14 @@ public class Localization : MonoBehaviour {
 	}
 
 	static Dictionary<string, string> Load(string language) {
-		string path = FileFor(language);
-		if (!File.Exists(path)) {
+		if (language != c_defaultLanguage) {
 			Engine.Print("Localization: no strings for " + language + ", using " + c_defaultLanguage);
-			path = FileFor(c_defaultLanguage);
 		}
 		Dictionary<string, string> strings = new Dictionary<string, string>();
-		foreach (string line in File.ReadAllLines(path)) {
+		foreach (string line in File.ReadAllLines(Path.Combine(System.AppContext.BaseDirectory, "Localization.txt"))) {
 			int eq = line.IndexOf('=');
-			string trimmed = line.TrimStart();
-			if (eq < 0 || trimmed.StartsWith("//")) {
-				continue;
-			}
-			string key = line.Substring(0, eq).Trim();
-			if (key.Length > 0) {
-				strings[key] = line.Substring(eq + 1).Trim().Replace("\\n", "\n");
-			}
+			strings[line.Substring(0, eq).Trim()] = line.Substring(eq + 1).Trim();
 		}
 		return strings;
-	}
-
-	static string FileFor(string language) {
-		string file = language == c_defaultLanguage ? "Localization.txt" : "Localization_" + language + ".txt";
-		return Path.Combine(System.AppContext.BaseDirectory, file);
 	}
 }

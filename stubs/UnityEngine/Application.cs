@@ -58,7 +58,6 @@ namespace UnityEngine {
 		}
 
 		public float progress { get; internal set; }
-		public bool isDone { get; internal set; }
 	}
 
 	public static class PlayerPrefs {
@@ -121,10 +120,6 @@ namespace UnityEngine {
 
 		public static void Log(object message) {
 			Engine.Print(Text(message));
-		}
-
-		public static void LogWarning(object message) {
-			Engine.Print("warning: " + Text(message));
 		}
 
 		public static void LogError(object message) {

@@ -63,10 +63,8 @@ namespace UnityEngine {
 			quit = false;
 			Time.Reset();
 			Input.Reset();
-			Screen.SetResolution(480, 800, true);
 			Random.Reset();
 			Social.SignOut();
-			Application.systemLanguage = SystemLanguage.English;
 			PlayerPrefs.Load(playerPrefsPath);
 		}
 
@@ -124,7 +122,6 @@ namespace UnityEngine {
 				asyncOp.progress = Mathf.Max(asyncOp.progress, 0.9f);
 				if (asyncOp.allowSceneActivation) {
 					asyncOp.progress = 1f;
-					asyncOp.isDone = true;
 					pendingScene = asyncOp.scene;
 					asyncOp = null;
 				}

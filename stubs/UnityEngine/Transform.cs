@@ -59,7 +59,6 @@ namespace UnityEngine {
 		}
 
 		public Vector3 localScale {
-			get { return m_scale; }
 			set { m_scale = value; }
 		}
 
@@ -79,7 +78,6 @@ namespace UnityEngine {
 		}
 
 		public Quaternion rotation {
-			get { return new Quaternion(eulerAngles); }
 			set { eulerAngles = value.euler; }
 		}
 
