@@ -23,7 +23,8 @@ namespace Host
 			});
 			QualityPrefab("Objects/Rock", () => BalloonOn(Actor<Rock, RockTrigger>("Rock", "Rock", "rock"), "RockBalloon"));
 			QualityPrefab("Characters/Villano", () => Actor<Villano, VillanoTrigger>("Villano", "Villager", "villano").gameObject);
-			QualityPrefab("Characters/Pegajoso", () => Actor<Pegajoso, PegajosoTrigger>("Pegajoso", "Sticky", "pegajoso").gameObject);
+			// the crawler turns in its cell: turned, its box still fits the cell, or on a rock it would touch the block it turns at
+			QualityPrefab("Characters/Pegajoso", () => Actor<Pegajoso, PegajosoTrigger>("Pegajoso", "Sticky", "pegajoso", 0.25f).gameObject);
 			QualityPrefab("Characters/Paloma_Vertical", () => Dove("Paloma_Vertical", false));
 			QualityPrefab("Characters/Paloma_Horizontal", () => Dove("Paloma_Horizontal", true));
 
@@ -117,14 +118,14 @@ namespace Host
 		}
 
 		// a character: its script on the root, an animated model and its trigger child
-		static T Actor<T, TTrigger>(string name, string tag, string sound) where T : Character where TTrigger : MonoBehaviour
+		static T Actor<T, TTrigger>(string name, string tag, string sound, float size = 0.3f) where T : Character where TTrigger : MonoBehaviour
 		{
 			T actor = Obj(name).AddComponent<T>();
 			actor.m_myAnimator = Model(actor.gameObject);
 			actor.m_model = actor.m_myAnimator.gameObject;
 			actor.m_soundMove = Clip(sound + "_move", 0.3f);
 			actor.m_soundDeath = Clip(sound + "_death", 1.0f);
-			Sensor<TTrigger>(actor.gameObject, tag);
+			Sensor<TTrigger>(actor.gameObject, tag, size);
 			return actor;
 		}
 
