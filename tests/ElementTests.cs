@@ -30,15 +30,18 @@ public class ElementTests
 	}
 
 	[Fact]
-	public void RockIsPushedFallsIntoThePitAndHoldsKermix()
+	public void RockIsPushedFallsIntoThePitCrushesTheStickyAndHoldsKermix()
 	{
 		using Play p = Play.At(1, 2);
 		p.Run("wait 0.3", Steps("right", 2));
 		IsAt("Rock", 0, -1.05f);
+		IsAt("Pegajoso", 0.35f, -1.05f);
 		p.Run(Steps("right", 1));
 		IsAt("Rock", 0.35f, -1.4f);
+		Assert.Equal(1, ProfileData.instance.m_killedEnemies);
 		p.Run(Steps("right", 1));
 		IsAt("Kermix", 0.35f, -1.05f);
+		Assert.Null(Play.Script<Pegajoso>());
 		p.Run(Steps("right", 3), "wait 3");
 		Assert.True(Play.Active("TallyParent"));
 		p.NoException();
@@ -61,15 +64,55 @@ public class ElementTests
 	}
 
 	[Fact]
-	public void CannonballsKillTheVillainAndKermix()
+	public void BalloonLiftsTheRockATapDropsItOnTheFloorAndItStopsTheCannonballs()
+	{
+		using Play p = Play.At(1, 13);
+		p.Run("wait 0.3;swipe right;wait 1.5");
+		Assert.True(Play.Active("RockBalloon"));
+		Assert.True(Play.Pos("Rock").y > 1);
+		p.Run("tap Rock;wait 0.5");
+		Assert.False(Play.Active("RockBalloon"));
+		Assert.Equal(1, ProfileData.instance.m_balloonsPopped);
+		IsAt("Rock", -0.7f, 1.05f);
+		p.Run("wait 1");
+		Assert.InRange(Play.Pos("Canonball").x, -1, -0.85f);
+		p.Run(Steps("right", 4), "wait 1.1;tap Kermix;wait 0.3", Steps("right", 2), "wait 3");
+		Assert.True(Play.Active("TallyParent"));
+		p.NoException();
+	}
+
+	[Fact]
+	public void VillainTurnsAtTheWallAndCannonballsKillItAndKermix()
 	{
 		using Play p = Play.At(1, 6);
-		p.Run("wait 0.5;swipe right;wait 2.5");
+		p.Run("wait 0.5;swipe right;wait 1");
+		IsAt("Villano", -0.35f, -1.05f);
+		p.Run("wait 0.8");
+		IsAt("Villano", 0, -1.05f);
+		p.Run("wait 0.7");
 		Assert.Null(Play.Script<Villano>());
 		Assert.Equal(1, ProfileData.instance.m_killedEnemies);
 		p.Run("swipe right;wait 0.8;swipe right;wait 3");
 		Restarted(p, -1.05f, 0);
 		Assert.NotNull(Play.Script<Villano>());
+	}
+
+	[Fact]
+	public void CloudCarriesTheRockIntoTheVillainAndAgainstTheWallWhereItBreaks()
+	{
+		using Play p = Play.At(1, 9);
+		p.Run("wait 2;swipe right;wait 1.8");
+		Assert.Equal(0, Play.Pos("Rock").y, 2);
+		Assert.Equal(0.35f, Play.Pos("Villano").x, 2);
+		p.Run("swipe right;wait 2.7");
+		IsAt("Rock", 1.05f, 0);
+		Assert.Equal(1, ProfileData.instance.m_killedEnemies);
+		p.Run("wait 0.9");
+		IsAt("Rock", 1.05f, -1.05f);
+		Assert.DoesNotContain(Engine.Objects(), o => o.activeInHierarchy && o.name == "Cloud" && o.transform.position.x > 1.25f);
+		p.Run("wait 2;swipe right;wait 3");
+		Assert.True(Play.Active("TallyParent"));
+		p.NoException();
 	}
 
 	[Fact]
