@@ -188,7 +188,7 @@ public class JobTests
 		using Play q = new Play("selectedWorld=1", "selectedLevel=6");
 		q.Run("load TestLevel", "wait 1");
 		Assert.True(Play.Active("TutorialCannonBalls"));
-		q.Run("wait 6");
+		q.Run("wait 5.4");
 		Assert.Equal(0, TutorialManager.instance.m_tutorialParent.alpha);
 		q.Run("press MenuButton", "press MainMenuButton", "wait 1");
 		Assert.Equal("main_MED", Engine.currentScene);

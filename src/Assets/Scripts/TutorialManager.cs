@@ -42,6 +42,7 @@ public class TutorialManager : MonoBehaviour {
 					"oncomplete", "endCloseTutorial") );
 
 		m_canCloseTutorial = false;
+		m_timer = 0;
 	}
 
 	private void endCloseTutorial()
