@@ -40,7 +40,7 @@ public class Rock : Character
                 if(dotProduct > 0.8f)
                 {
                     forcePositionOnDir(collidedPos, m_dirDown); // fix fisico
-                    m_velocity -= new Vector2(m_velocity.x * -m_dirDown.x, m_velocity.y * -m_dirDown.y);
+                    m_velocity -= new Vector2(m_velocity.x * Mathf.Abs(m_dirDown.x), m_velocity.y * Mathf.Abs(m_dirDown.y));
 
                     if (m_isOnBalloon) // si estamos en globo se respeta la posicion del personaje 
                     {
@@ -54,7 +54,7 @@ public class Rock : Character
                 else if (dotProduct < -0.8f)
                 {
                     forcePositionOnDir(collidedPos, -m_dirDown); // fix fisico
-                    m_velocity -= new Vector2(m_velocity.x * m_dirDown.x, m_velocity.y * m_dirDown.y);
+                    m_velocity -= new Vector2(m_velocity.x * Mathf.Abs(m_dirDown.x), m_velocity.y * Mathf.Abs(m_dirDown.y));
                 }
             }
         }
@@ -78,7 +78,7 @@ public class Rock : Character
             if (dotProduct > 0.8f)
             {
                 forcePositionOnDir(collidedRock.getPixelPosition(), m_dirDown); // fix fisico
-                m_velocity -= new Vector2(m_velocity.x * -m_dirDown.x, m_velocity.y * -m_dirDown.y);
+                m_velocity -= new Vector2(m_velocity.x * Mathf.Abs(m_dirDown.x), m_velocity.y * Mathf.Abs(m_dirDown.y));
 
                 GridCell cell = collidedRock.getCurrentCell();
                 if (cell != null)
@@ -107,7 +107,7 @@ public class Rock : Character
             if (dotProduct > 0.8f)
             {
                 forcePositionOnDir(collidedVillager.getPixelPosition(), m_dirDown); // fix fisico
-                m_velocity -= new Vector2(m_velocity.x * -m_dirDown.x, m_velocity.y * -m_dirDown.y);
+                m_velocity -= new Vector2(m_velocity.x * Mathf.Abs(m_dirDown.x), m_velocity.y * Mathf.Abs(m_dirDown.y));
 
                 GridCell cell = collidedVillager.getCurrentCell();
                 if (cell != null)

@@ -174,7 +174,7 @@ public class Kermix : Character
             {
                 Rock currentRock = currentTr.GetComponent<Rock>();
                 forcePositionOnDir(currentRock.getPixelPosition(), m_dirDown);
-                m_velocity -= new Vector2(m_velocity.x * (-m_dirDown.x), m_velocity.y * (-m_dirDown.y));
+                m_velocity -= new Vector2(m_velocity.x * Mathf.Abs(m_dirDown.x), m_velocity.y * Mathf.Abs(m_dirDown.y));
                 
                 Debug.Log("cabezaso a la roca : " + m_velocity);
                 if (m_isOnBalloon)
@@ -190,13 +190,13 @@ public class Kermix : Character
             {
                 Rock currentRock = currentTr.GetComponent<Rock>();
                 forcePositionOnDir(currentRock.getPixelPosition(), m_dirLeft);
-                m_velocity -= new Vector2(m_velocity.x * (-m_dirLeft.x), m_velocity.y * (-m_dirLeft.y));
+                m_velocity -= new Vector2(m_velocity.x * Mathf.Abs(m_dirLeft.x), m_velocity.y * Mathf.Abs(m_dirLeft.y));
             }
             else if (Vector2.Dot(collisionDir, m_dirLeft) > 0.8f)
             {
                 Rock currentRock = currentTr.GetComponent<Rock>();
                 forcePositionOnDir(currentRock.getPixelPosition(), -m_dirLeft);
-                m_velocity -= new Vector2(m_velocity.x * m_dirLeft.x, m_velocity.y * m_dirLeft.y);
+                m_velocity -= new Vector2(m_velocity.x * Mathf.Abs(m_dirLeft.x), m_velocity.y * Mathf.Abs(m_dirLeft.y));
             }
         }
         else if (collidedObject.CompareTag("Kermix"))
@@ -220,7 +220,7 @@ public class Kermix : Character
                 if (dotResult > 0.8f)
                 {
                     forcePositionOnDir(kermixPixelPos, m_dirDown);
-                    m_velocity -= new Vector2(m_velocity.x * (-m_dirDown.x), m_velocity.y * (-m_dirDown.y));
+                    m_velocity -= new Vector2(m_velocity.x * Mathf.Abs(m_dirDown.x), m_velocity.y * Mathf.Abs(m_dirDown.y));
 
                     if (m_isOnBalloon)
                     {
@@ -234,7 +234,7 @@ public class Kermix : Character
                 else if (dotResult < -0.8f)
                 {
                     forcePositionOnDir(kermixPixelPos, -m_dirDown);
-                    m_velocity -= new Vector2(m_velocity.x * m_dirDown.x, m_velocity.y * m_dirDown.y);
+                    m_velocity -= new Vector2(m_velocity.x * Mathf.Abs(m_dirDown.x), m_velocity.y * Mathf.Abs(m_dirDown.y));
                 }
             }
         }
