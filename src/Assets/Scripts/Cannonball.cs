@@ -15,6 +15,7 @@ public class Cannonball : MonoBehaviour {
 	public AudioClip m_soundHit;
 
 	void Start () {
+		transform.rotation = Quaternion.identity;
 		switch ( m_dir ) {
 			case Cannon.ShootDirection.Down:
 				transform.Rotate(0, 0, -90.0f);
@@ -38,6 +39,7 @@ public class Cannonball : MonoBehaviour {
 		m_dir = dir;
 		m_collider.enabled = true;
 		m_isDieing = false;
+		Start();
 	}
 
 	void Update () {

@@ -63,6 +63,7 @@ public class Cloud : MonoBehaviour {
 		m_dir = dir;
 		m_collider.enabled = true;
 		m_cloudState = CloudState.Moving;
+		Start();
 	}
 
 	void Update () {
