@@ -100,6 +100,7 @@ namespace UnityEngine {
 		public const float PI = (float)Math.PI;
 
 		public static float Abs(float f) { return Math.Abs(f); }
+		public static int FloorToInt(float f) { return (int)Math.Floor(f); }
 		public static float Min(float a, float b) { return a < b ? a : b; }
 		public static int Min(int a, int b) { return a < b ? a : b; }
 		public static float Max(float a, float b) { return a > b ? a : b; }

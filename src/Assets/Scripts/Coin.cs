@@ -42,6 +42,7 @@ public class Coin : MonoBehaviour {
 
 	public void pickUpEffect() {
 		m_dieingTimer = s_dieingTime;
+		m_time = 0;
 
 		GetComponentInChildren<BoxCollider2D>().enabled = false;
 

@@ -115,7 +115,7 @@ public class QUARORIO_LevelManager : MonoBehaviour
 		if(!useEditorValues)
 		{
 			//load the values of the previous profile scene selection
-			m_world = PlayerPrefs.GetInt("selectedWorld");
+			m_world = PlayerPrefs.GetInt("selectedWorld", 1);
 			m_level = PlayerPrefs.GetInt("selectedLevel");
 		}
     }

@@ -72,7 +72,7 @@ public class TallyController : MonoBehaviour {
 		instance = this;
 		
 		// CREAR EL FONDO DEL NIVEL
-		int currentWorld = PlayerPrefs.GetInt("selectedWorld");
+		int currentWorld = PlayerPrefs.GetInt("selectedWorld", 1);
 		Debug.Log ("MUNDO ACTUAL: " + currentWorld + " SCRIPT TALLYCONTROLLER.CS,AWAKE() ");
 		string assetName = "GUI/back_world" + currentWorld + QualityManager.instance.getQualitySuffix();
 		GameObject goBGElement = (GameObject) GameObject.Instantiate(Resources.Load(assetName, typeof(GameObject)));

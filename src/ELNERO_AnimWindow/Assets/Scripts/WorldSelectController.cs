@@ -151,6 +151,7 @@ public class WorldSelectController : MonoBehaviour {
                     if (ProfileData.instance.m_totalCoins >= 550)
                     {
                         SoundManager.instance.playClickSound();
+                        clickblocked = true;
                         iTween.ValueTo(gameObject, iTween.Hash("from", 0.0f, "to", 1.0f, "time", 0.2f, "easetype", "linear", "onupdate", "setAlpha", "oncomplete", "endingLevel"));
                     }
                     else

@@ -88,7 +88,8 @@ public class HudController : MonoBehaviour {
         m_currentCoins = 0;
         m_switchBlockClicked.SetActive(false);
 
-        m_levelText.text = "Level\n"+QUARORIO_LevelManager.instance.m_world + " - " + QUARORIO_LevelManager.instance.m_level;
+        m_levelText.text = string.Format(Localization.instance.Get("HUD_Level"), QUARORIO_LevelManager.instance.m_world,
+                                         QUARORIO_LevelManager.instance.m_level);
         iTween.ValueTo(gameObject, iTween.Hash("from", 1.0f, "to", 0.0f, "time", 0.2f,
           "easetype", "linear", "onupdate", "setAlpha"));
 

@@ -410,7 +410,7 @@ public class Kermix : Character
         {
             int muerte = PlayerPrefs.GetInt("contador");
             PlayerPrefs.SetInt ("contador", muerte + 1);
-            Debug.Log ( " ++++++++++++++++++++++++++++++++++++ CONTADOR DE MUERTES: " + muerte);
+            Debug.Log ( " ++++++++++++++++++++++++++++++++++++ CONTADOR DE MUERTES: " + (muerte + 1));
         }
 
         else
