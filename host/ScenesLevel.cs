@@ -30,7 +30,7 @@ namespace Host
 			Obj("GameManager").AddComponent<GameManager>();
 			Obj("InputManager").AddComponent<InputManager>();
 			Obj("CharacterController").AddComponent<CharacterController>();
-			Obj("LevelManager").AddComponent<QUARORIO_LevelManager>();
+			Obj("LevelManager").AddComponent<LevelManager>();
 		}
 
 		static GameObject IngameGui()

@@ -180,7 +180,7 @@ public class ElementTests
 	public void HudSwitchTogglesRedAndBlueBlocks()
 	{
 		using Play p = Play.At(1, 11);
-		Grid.cellContent[] Cells() => new[] { 3, 6, 4 }.Select(i => QUARORIO_LevelManager.instance.getGrid().getCellGridPos(i, i == 4 ? 2 : 3).content).ToArray();
+		Grid.cellContent[] Cells() => new[] { 3, 6, 4 }.Select(i => LevelManager.instance.getGrid().getCellGridPos(i, i == 4 ? 2 : 3).content).ToArray();
 		p.Run("wait 0.3", Steps("right", 2));
 		IsAt("Kermix", -0.7f, -1.05f);
 		Assert.Equal(new[] { Grid.cellContent.block, Grid.cellContent.none, Grid.cellContent.none }, Cells());

@@ -123,7 +123,7 @@ public class JobTests
 		Assert.Equal("levelSelection_MED", Engine.currentScene);
 		p.Run("tap Cell2", "wait 1");
 		Assert.Equal("TestLevel", Engine.currentScene);
-		Assert.Equal(2, QUARORIO_LevelManager.instance.m_level);
+		Assert.Equal(2, LevelManager.instance.m_level);
 		p.NoException();
 	}
 
@@ -178,7 +178,7 @@ public class JobTests
 		p.Run("press MenuButton");
 		Assert.Equal("Best score: 0", Play.Text("BestScoreText"));
 		p.Run("press SkipLevelButton", "wait 1");
-		Assert.Equal(2, QUARORIO_LevelManager.instance.m_level);
+		Assert.Equal(2, LevelManager.instance.m_level);
 		Assert.False(ProfileData.instance.m_levelBlocked[0, 1]);
 		Assert.False(Play.Active("PauseParent"));
 		Assert.True(Play.Active("TutorialMagnet"));
@@ -214,7 +214,7 @@ public class JobTests
 		Assert.True(p.Printed("url mailto:?subject=Play%20Kermix%20with%20me!&body="));
 		Assert.True(p.Printed("url gamecenter:"));
 		p.Run("press NextButton", "wait 1");
-		Assert.Equal(2, QUARORIO_LevelManager.instance.m_level);
+		Assert.Equal(2, LevelManager.instance.m_level);
 		Assert.False(Play.Active("TallyParent"));
 		p.NoException();
 	}

@@ -30,9 +30,9 @@ public class RuleTests
 	{
 		using Play p = Level(level);
 		for (int i = 0; i < extraMoves; i++)
-			QUARORIO_LevelManager.instance.addLevelMove();
+			LevelManager.instance.addLevelMove();
 		p.Run(swipes, "wait 7");
-		QUARORIO_LevelManager manager = QUARORIO_LevelManager.instance;
+		LevelManager manager = LevelManager.instance;
 		Assert.True(manager.getExpendedTime() < manager.getRequiredTime());
 		int timeScore = coins < 3 ? 1000 : (int)(manager.getRequiredTime() / manager.getExpendedTime() * 1000);
 		Assert.True(coins < 3 || timeScore > 1000);
@@ -162,7 +162,7 @@ public class RuleTests
 		Vector3[] at = Kermixes().Select(k => k.transform.position).OrderByDescending(v => v.y).ToArray();
 		Assert.Equal(new[] { -0.35f, 0.35f, -1.05f }, at.Select(v => (float)System.Math.Round(v.x, 2)));
 		Assert.Equal(new[] { 1.05f, -0.35f, -1.75f }, at.Select(v => (float)System.Math.Round(v.y, 2)));
-		Grid grid = QUARORIO_LevelManager.instance.getGrid();
+		Grid grid = LevelManager.instance.getGrid();
 		Assert.Equal(Grid.cellContent.block, grid.getCellGridPos(2, 9).content);
 		Assert.Equal(Grid.cellContent.block, grid.getCellGridPos(0, 8).content);
 		Assert.Equal(Grid.cellContent.none, grid.getCellGridPos(0, 9).content);
@@ -204,7 +204,7 @@ public class RuleTests
 		using Play p = Level(11);
 		GameObject villain = (GameObject)Object.Instantiate(Resources.Load("Characters/Villano_MED", typeof(GameObject)));
 		villain.transform.position = new Vector3(0.7f, -1.05f, 0);
-		GridCell cell = QUARORIO_LevelManager.instance.getDinamicGrid().getCellGridPos(6, 3);
+		GridCell cell = LevelManager.instance.getDinamicGrid().getCellGridPos(6, 3);
 		cell.content = Grid.cellContent.villager;
 		cell.character = villain.GetComponent<Villano>();
 		List<float> x = new List<float>();
@@ -224,17 +224,17 @@ public class RuleTests
 	{
 		using Play p = Level(1);
 		p.Run("press MenuButton", "wait 1");
-		float time = QUARORIO_LevelManager.instance.getExpendedTime();
+		float time = LevelManager.instance.getExpendedTime();
 		p.Run("swipe right", "wait 1");
 		Assert.True(GameManager.instance.isPaused() && Play.Active("PauseParent"));
 		Assert.Equal(0, Time.timeScale);
-		Assert.Equal(time, QUARORIO_LevelManager.instance.getExpendedTime());
+		Assert.Equal(time, LevelManager.instance.getExpendedTime());
 		Assert.Equal(-1.05f, Play.Pos("Kermix").x, 2);
 		Assert.False(Play.Script<UIButton>("ResetButton").enabled);
 		p.Run("press ContinueButton", "wait 1");
 		Assert.False(GameManager.instance.isPaused() || Play.Active("PauseParent"));
 		Assert.Equal(1, Time.timeScale);
-		Assert.True(QUARORIO_LevelManager.instance.getExpendedTime() > time);
+		Assert.True(LevelManager.instance.getExpendedTime() > time);
 		p.Run("focus off");
 		Assert.True(GameManager.instance.isPaused());
 		Assert.Equal(0, Time.timeScale);

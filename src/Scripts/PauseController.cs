@@ -32,7 +32,7 @@ public class PauseController : MonoBehaviour
 
 		GameManager.instance.pauseGame();
 
-		m_bestScoreText.text = string.Format(Localization.instance.Get("MENU_BestScore"), ProfileData.instance.m_levelScore[QUARORIO_LevelManager.instance.m_world-1, QUARORIO_LevelManager.instance.m_level-1]);
+		m_bestScoreText.text = string.Format(Localization.instance.Get("MENU_BestScore"), ProfileData.instance.m_levelScore[LevelManager.instance.m_world-1, LevelManager.instance.m_level-1]);
 
 		admob_test.instancia.HideBanner();
 	}
@@ -73,12 +73,12 @@ public class PauseController : MonoBehaviour
 		clickblocked = true;
 		
 		System.Collections.Generic.Dictionary<string,string> parameters = new System.Collections.Generic.Dictionary<string,string>();
-		int actualLevel = (QUARORIO_LevelManager.instance.m_world-1)*25 + QUARORIO_LevelManager.instance.m_level;
+		int actualLevel = (LevelManager.instance.m_world-1)*25 + LevelManager.instance.m_level;
 		
 		parameters.Add("Level", "" + actualLevel);
 		
 		FlurryAndroid.logEvent("Skip Level", parameters);
-		QUARORIO_LevelManager.instance.skipLevel();
+		LevelManager.instance.skipLevel();
 	}
 
 	public void onLevels() {

@@ -66,7 +66,7 @@ public class Cannon : MonoBehaviour {
 		m_shootTimer = m_shootTime;
 
 		//Change Cannon Direction
-		float cellSize = (QUARORIO_LevelManager.cellSize / 100f);
+		float cellSize = (LevelManager.cellSize / 100f);
 
 		switch ( m_cannonDir ) {
 			case ShootDirection.Down:
@@ -103,7 +103,7 @@ public class Cannon : MonoBehaviour {
 
 	// Update is called once per frame
 	void Update () {
-		if (QUARORIO_LevelManager.instance.hasLevelEnded()) {
+		if (LevelManager.instance.hasLevelEnded()) {
 			return;
 		}
 

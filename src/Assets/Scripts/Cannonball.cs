@@ -43,7 +43,7 @@ public class Cannonball : MonoBehaviour {
 	}
 
 	void Update () {
-		if (QUARORIO_LevelManager.instance.hasLevelEnded()) {
+		if (LevelManager.instance.hasLevelEnded()) {
 			return;
 		}
 
@@ -60,7 +60,7 @@ public class Cannonball : MonoBehaviour {
 
 		transform.position += m_speed*deltaTime;
 
-		if ( QUARORIO_LevelManager.instance.isOutsideScreen(transform.position) ) {
+		if ( LevelManager.instance.isOutsideScreen(transform.position) ) {
 			gameObject.SetActive( false );
 		}
 	}

@@ -102,7 +102,7 @@ public class Character : MonoBehaviour
 		m_pixelPosition = transform.position * 100.0f;
 		m_animationVelocity = new Vector2 ();
 
-		m_currentCell = QUARORIO_LevelManager.instance.getGrid ().getCellScenePos (m_pixelPosition.x, m_pixelPosition.y);
+		m_currentCell = LevelManager.instance.getGrid ().getCellScenePos (m_pixelPosition.x, m_pixelPosition.y);
 	}
 
 	private void Update ()
@@ -119,7 +119,7 @@ public class Character : MonoBehaviour
 			return;
 		}
 
-		if (QUARORIO_LevelManager.instance.isOutsideScreen (transform.position)) {
+		if (LevelManager.instance.isOutsideScreen (transform.position)) {
 			die ();
 			return;
 		}
@@ -166,7 +166,7 @@ public class Character : MonoBehaviour
 		endCloud (false);
 		m_stepsInGridRemaining = 0;
 		m_idleing = false;
-        QUARORIO_LevelManager.instance.addLevelMove();
+        LevelManager.instance.addLevelMove();
 	}
 		
 
@@ -277,12 +277,12 @@ public class Character : MonoBehaviour
 
 		m_aceleration.y = 0;
 		m_aceleration.x = 0;
-		transform.position = m_pixelPosition * QUARORIO_LevelManager.pixelToRealPosRadio;
+		transform.position = m_pixelPosition * LevelManager.pixelToRealPosRadio;
 	}
 
 	private void CheckStaticCollisions ()
 	{
-		Grid currentGrid = QUARORIO_LevelManager.instance.getGrid ();
+		Grid currentGrid = LevelManager.instance.getGrid ();
 
 		GridCell gc = currentGrid.getCellScenePos (m_pixelPosition.x, m_pixelPosition.y);
 
@@ -313,12 +313,12 @@ public class Character : MonoBehaviour
 				GridCell dgc2 = currentGrid.getCellGridPos ((int)(gc.gridPosX + m_dirLeft.x), (int)(gc.gridPosY + m_dirLeft.y));
 				if (dgc2 != null && dgc2.content == Grid.cellContent.block) {
 					if (m_dirLeft.x != 0) {// trate horizontal block
-						if (Mathf.Abs (m_pixelPosition.x - dgc2.scenePosX) < QUARORIO_LevelManager.cellSize) {
+						if (Mathf.Abs (m_pixelPosition.x - dgc2.scenePosX) < LevelManager.cellSize) {
 							m_velocity.Set (0, m_velocity.y);
 							m_pixelPosition.Set (gc.scenePosX, m_pixelPosition.y);
 						}
 					} else {// trat vertical block
-						if (Mathf.Abs (m_pixelPosition.y - dgc2.scenePosY) < QUARORIO_LevelManager.cellSize) {
+						if (Mathf.Abs (m_pixelPosition.y - dgc2.scenePosY) < LevelManager.cellSize) {
 							m_velocity.Set (m_velocity.x, 0);
 							m_pixelPosition.Set (m_pixelPosition.x, gc.scenePosY);
 						}
@@ -328,12 +328,12 @@ public class Character : MonoBehaviour
 				GridCell dgc2 = currentGrid.getCellGridPos ((int)(gc.gridPosX - m_dirLeft.x), (int)(gc.gridPosY - m_dirLeft.y));
 				if (dgc2 != null && dgc2.content == Grid.cellContent.block) {
 					if (m_dirLeft.x != 0) {// trate horizontal block
-						if (Mathf.Abs (m_pixelPosition.x - dgc2.scenePosX) < QUARORIO_LevelManager.cellSize) {
+						if (Mathf.Abs (m_pixelPosition.x - dgc2.scenePosX) < LevelManager.cellSize) {
 							m_velocity.Set (0, m_velocity.y);
 							m_pixelPosition.Set (gc.scenePosX, m_pixelPosition.y);
 						}
 					} else {// trat vertical block
-						if (Mathf.Abs (m_pixelPosition.y - dgc2.scenePosY) < QUARORIO_LevelManager.cellSize) {
+						if (Mathf.Abs (m_pixelPosition.y - dgc2.scenePosY) < LevelManager.cellSize) {
 							m_velocity.Set (m_velocity.x, 0);
 							m_pixelPosition.Set (m_pixelPosition.x, gc.scenePosY);
 						}
@@ -355,7 +355,7 @@ public class Character : MonoBehaviour
 			return;
 		}
 
-		Grid currentGrid = QUARORIO_LevelManager.instance.getGrid ();
+		Grid currentGrid = LevelManager.instance.getGrid ();
 
 		GridCell gc = currentGrid.getCellScenePos (m_pixelPosition.x, m_pixelPosition.y);
 		if (gc == null) {
@@ -395,7 +395,7 @@ public class Character : MonoBehaviour
 
 	public void calculateGridMovement ()
 	{
-		Grid currentGrid = QUARORIO_LevelManager.instance.getGrid ();
+		Grid currentGrid = LevelManager.instance.getGrid ();
 
 		// center character pos on the grid
 		GridCell currentCell = currentGrid.getCellScenePos(m_pixelPosition.x, m_pixelPosition.y);
@@ -430,7 +430,7 @@ public class Character : MonoBehaviour
 		}
 
 		Vector2 gridSceneCenter = new Vector2 (currentCell.scenePosX, currentCell.scenePosY);
-		float halfCellSize = QUARORIO_LevelManager.instance.getGrid ().m_halfCellSize;
+		float halfCellSize = LevelManager.instance.getGrid ().m_halfCellSize;
 
 		if (m_stepsInGridRemaining > 0) {
 			if(!canMove(m_currentDirection))
@@ -532,13 +532,13 @@ public class Character : MonoBehaviour
 				// grid movement kinetic equation.
 				if (kineticDistance.x != 0) {
 					float distanceAbs = Mathf.Abs (kineticDistance.x);
-					float numberOfcells = distanceAbs / QUARORIO_LevelManager.cellSize;
+					float numberOfcells = distanceAbs / LevelManager.cellSize;
 					float velAbsCuadratic = horizontalVelocity * (m_stepsInGridRemaining + numberOfcells);
 					m_velocity.x = (velAbsCuadratic * kineticDistance.x) / distanceAbs;
 					m_velocity.y = 0.0f;
 				} else {
 					float distanceAbs = Mathf.Abs (kineticDistance.y);
-					float numberOfcells = distanceAbs / QUARORIO_LevelManager.cellSize;
+					float numberOfcells = distanceAbs / LevelManager.cellSize;
 					float velAbsCuadratic = horizontalVelocity * (m_stepsInGridRemaining + numberOfcells);
 					m_velocity.y = (velAbsCuadratic * kineticDistance.y) / distanceAbs;
 					m_velocity.x = 0.0f;
@@ -618,7 +618,7 @@ public class Character : MonoBehaviour
 			return false;
 
 
-			Grid currentGrid = QUARORIO_LevelManager.instance.getGrid();
+			Grid currentGrid = LevelManager.instance.getGrid();
 			
 			Vector2 dest = new Vector2();
 			switch (currentDirection) {
@@ -650,7 +650,7 @@ public class Character : MonoBehaviour
 			return;
 
 		if (newCell != null) {
-			GridCell g = QUARORIO_LevelManager.instance.getDinamicGrid ().getCellGridPos (newCell.gridPosX, newCell.gridPosY);
+			GridCell g = LevelManager.instance.getDinamicGrid ().getCellGridPos (newCell.gridPosX, newCell.gridPosY);
 			if (g.content != Grid.cellContent.none)
 				return;
 
@@ -659,7 +659,7 @@ public class Character : MonoBehaviour
 		}
 
 		if(m_currentCell != null){
-			GridCell g = QUARORIO_LevelManager.instance.getDinamicGrid().getCellGridPos(m_currentCell.gridPosX, m_currentCell.gridPosY);
+			GridCell g = LevelManager.instance.getDinamicGrid().getCellGridPos(m_currentCell.gridPosX, m_currentCell.gridPosY);
 			g.content = Grid.cellContent.none;
 			g.character = null;
 		}
@@ -767,9 +767,9 @@ public class Character : MonoBehaviour
 	public void forcePositionOnDir (Vector2 objectPos, Vector2 dir)
 	{
 		if (dir.x != 0)
-			m_pixelPosition.x = objectPos.x + dir.x * QUARORIO_LevelManager.cellSize;
+			m_pixelPosition.x = objectPos.x + dir.x * LevelManager.cellSize;
 		else
-			m_pixelPosition.y = objectPos.y + dir.y * QUARORIO_LevelManager.cellSize;
+			m_pixelPosition.y = objectPos.y + dir.y * LevelManager.cellSize;
 	}
 
 	public void pickCloud (Cloud cloud)

@@ -61,7 +61,7 @@ public class CharacterController : MonoBehaviour {
         }
         if (executed)
         {
-            QUARORIO_LevelManager.instance.addLevelMove();
+            LevelManager.instance.addLevelMove();
         }
         if ( debug )
         {
@@ -94,7 +94,7 @@ public class CharacterController : MonoBehaviour {
         }
         if (executed)
         {
-            QUARORIO_LevelManager.instance.addLevelMove();
+            LevelManager.instance.addLevelMove();
             dedo = 0;
         }
     }
@@ -117,7 +117,7 @@ public class CharacterController : MonoBehaviour {
 
         if (executed)
         {
-            QUARORIO_LevelManager.instance.addLevelMove();
+            LevelManager.instance.addLevelMove();
             dedo = 0;
         }
     }

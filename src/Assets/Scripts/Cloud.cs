@@ -37,11 +37,11 @@ public class Cloud : MonoBehaviour {
 		}
 
 		//Size of the platformm
-		m_platformHalfSize = s_colliderHorizontalSize + QUARORIO_LevelManager.cellSize;
+		m_platformHalfSize = s_colliderHorizontalSize + LevelManager.cellSize;
 		m_platformHalfSize *= 0.5f;
 
-		m_cloudPixelPos = new Vector2(transform.position.x * QUARORIO_LevelManager.realPosToPixelRadio,
-			transform.position.y * QUARORIO_LevelManager.realPosToPixelRadio);
+		m_cloudPixelPos = new Vector2(transform.position.x * LevelManager.realPosToPixelRadio,
+			transform.position.y * LevelManager.realPosToPixelRadio);
 	}
 
 	public Vector3 getSpeed()
@@ -67,7 +67,7 @@ public class Cloud : MonoBehaviour {
 	}
 
 	void Update () {
-		if (QUARORIO_LevelManager.instance.hasLevelEnded()) {
+		if (LevelManager.instance.hasLevelEnded()) {
 			return;
 		}
 
@@ -80,15 +80,15 @@ public class Cloud : MonoBehaviour {
 			}
 			return;
 		} else if ( m_cloudState == CloudState.Moving ) {
-			transform.position += m_speed * QUARORIO_LevelManager.pixelToRealPosRadio * deltaTime;
+			transform.position += m_speed * LevelManager.pixelToRealPosRadio * deltaTime;
 
-			if (QUARORIO_LevelManager.instance.isOutsideScreen (transform.position)) {
+			if (LevelManager.instance.isOutsideScreen (transform.position)) {
 				gameObject.SetActive (false);
 			}
 		}
 
-		m_cloudPixelPos.Set(transform.position.x * QUARORIO_LevelManager.realPosToPixelRadio,
-			transform.position.y * QUARORIO_LevelManager.realPosToPixelRadio);
+		m_cloudPixelPos.Set(transform.position.x * LevelManager.realPosToPixelRadio,
+			transform.position.y * LevelManager.realPosToPixelRadio);
 	}
 
 

@@ -8,7 +8,7 @@ public class Door : MonoBehaviour {
 	private float m_activedTimer;
 
 	void Start () {
-		QUARORIO_LevelManager.instance.addDoorActived();
+		LevelManager.instance.addDoorActived();
 	}
 
 	void Update() {
@@ -19,10 +19,10 @@ public class Door : MonoBehaviour {
 
 			if ( m_activedTimer >= s_timeBeforeFade ) {
 
-				if ( QUARORIO_LevelManager.instance.getDoorNumber() > 1 ) {
+				if ( LevelManager.instance.getDoorNumber() > 1 ) {
 					iTween.FadeTo(gameObject, 0, 0.5f);
 				}
-				QUARORIO_LevelManager.instance.removeDoorActived();
+				LevelManager.instance.removeDoorActived();
 				m_doorActived = false;
 			}
 		}
@@ -41,7 +41,7 @@ public class Door : MonoBehaviour {
 			//Desactiva el collider
 			GetComponentInChildren<BoxCollider2D>().enabled = false;
 
-			QUARORIO_LevelManager.instance.removePlayerActived();
+			LevelManager.instance.removePlayerActived();
 		}
 	}
 }

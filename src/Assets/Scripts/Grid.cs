@@ -22,8 +22,8 @@ public class Grid {
 	}
 
 	public GridCell getCellScenePos(float x, float y) {
-		int i = Mathf.FloorToInt((x + QUARORIO_LevelManager.width*m_cellSize*0.5f)/m_cellSize);
-		int j = Mathf.FloorToInt((y + QUARORIO_LevelManager.height*m_cellSize*0.5f)/m_cellSize);
+		int i = Mathf.FloorToInt((x + LevelManager.width*m_cellSize*0.5f)/m_cellSize);
+		int j = Mathf.FloorToInt((y + LevelManager.height*m_cellSize*0.5f)/m_cellSize);
 		if(i >= 0 && j >= 0 && i < m_width && j < m_height) {
 			return m_cells[i, j];
 		} else {

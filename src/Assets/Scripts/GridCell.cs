@@ -16,7 +16,7 @@ public class GridCell {
 		gridPosY = j;
 		cellSize = cSize;
 		halfCellSize = cSize*0.5f;
-		scenePosX = (i + 0.5f) * cellSize - QUARORIO_LevelManager.width*cellSize*0.5f;
-		scenePosY = (j + 0.5f) * cellSize - QUARORIO_LevelManager.height*cellSize*0.5f;
+		scenePosX = (i + 0.5f) * cellSize - LevelManager.width*cellSize*0.5f;
+		scenePosY = (j + 0.5f) * cellSize - LevelManager.height*cellSize*0.5f;
 	}
 }

@@ -2,7 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 
-public class QUARORIO_LevelManager : MonoBehaviour
+public class LevelManager : MonoBehaviour
 {
 	public int m_world = 1;          // current world
 	public int m_level = 1;          // current level selected
@@ -86,7 +86,7 @@ public class QUARORIO_LevelManager : MonoBehaviour
 
 	private int m_activedPlayers;
 
-	public static QUARORIO_LevelManager instance;
+	public static LevelManager instance;
 	
 	private float m_levelTimer;
 	private int m_levelMoves;

@@ -247,11 +247,11 @@ public class TallyController : MonoBehaviour {
 		m_totalScoreTimer = 0.0f;
 		m_currentTotalScore = 0.0f;
 		m_tallyState = TallyState.showCoins;
-		m_movesText.text = "" + QUARORIO_LevelManager.instance.getExecutedMovements();
-		m_timeText.text = timeToString(QUARORIO_LevelManager.instance.getExpendedTime());
+		m_movesText.text = "" + LevelManager.instance.getExecutedMovements();
+		m_timeText.text = timeToString(LevelManager.instance.getExpendedTime());
 		m_totalText.text = "0";
-		int highScore = ProfileData.instance.m_levelScore[QUARORIO_LevelManager.instance.m_world - 1, 
-		                                                  QUARORIO_LevelManager.instance.m_level - 1];
+		int highScore = ProfileData.instance.m_levelScore[LevelManager.instance.m_world - 1, 
+		                                                  LevelManager.instance.m_level - 1];
 		if (highScore == 0)
 		{
 			m_highScore.SetActive(false);
@@ -274,8 +274,8 @@ public class TallyController : MonoBehaviour {
 		int coinsScore = s_coinsScore * m_totalCoins;
 		
 		// Moves
-		float movesRatio = (float)QUARORIO_LevelManager.instance.getRequiredMovements() / 
-			QUARORIO_LevelManager.instance.getExecutedMovements();
+		float movesRatio = (float)LevelManager.instance.getRequiredMovements() / 
+			LevelManager.instance.getExecutedMovements();
 		if (m_totalCoins < 3)
 		{
 			movesRatio = Mathf.Min(movesRatio, 1.0f);
@@ -285,8 +285,8 @@ public class TallyController : MonoBehaviour {
 		
 		
 		// tiempo
-		float timeRatio = QUARORIO_LevelManager.instance.getRequiredTime() / 
-			QUARORIO_LevelManager.instance.getExpendedTime();
+		float timeRatio = LevelManager.instance.getRequiredTime() / 
+			LevelManager.instance.getExpendedTime();
 		if (m_totalCoins < 3)
 		{
 			timeRatio = Mathf.Min(timeRatio, 1.0f);
@@ -298,7 +298,7 @@ public class TallyController : MonoBehaviour {
 		
 		// MIRAR SI SE HA CONSEGUIDO HIGHSCORE
 		m_totalScore = totalScore;
-		m_beatenScore = ProfileData.instance.setLevelScore(QUARORIO_LevelManager.instance.m_world - 1, QUARORIO_LevelManager.instance.m_level - 1, totalScore);
+		m_beatenScore = ProfileData.instance.setLevelScore(LevelManager.instance.m_world - 1, LevelManager.instance.m_level - 1, totalScore);
 		
 		for(int i = 0; i < m_hudButtons.Length; i ++)
 		{
@@ -387,7 +387,7 @@ public class TallyController : MonoBehaviour {
 		
 		SoundManager.instance.playClickSound();
 		clickblocked = true;
-		QUARORIO_LevelManager.instance.skipLevel();
+		LevelManager.instance.skipLevel();
 
 	}
 	

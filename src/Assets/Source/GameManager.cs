@@ -37,7 +37,7 @@ public class GameManager : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		if(QUARORIO_LevelManager.instance.m_world == 5) {
+		if(LevelManager.instance.m_world == 5) {
 			float h = Input.GetAxis("Horizontal");
 			float v = Input.GetAxis("Vertical");
 			Orientation newDeviceOrientation = m_orientation;

@@ -28,7 +28,7 @@ public class ToggleBlock : MonoBehaviour {
 	{
 		m_activeSkin.SetActive (true);
 		m_deactiveSkin.SetActive (false);
-		GridCell element = QUARORIO_LevelManager.instance.getGrid ().getCellGridPos(m_gridHorizontalPos,m_gridVerticalPos);
+		GridCell element = LevelManager.instance.getGrid ().getCellGridPos(m_gridHorizontalPos,m_gridVerticalPos);
 		element.content = Grid.cellContent.block;
 	}
 
@@ -36,7 +36,7 @@ public class ToggleBlock : MonoBehaviour {
     {
 		m_activeSkin.SetActive (false);
 		m_deactiveSkin.SetActive (true);
-		GridCell element = QUARORIO_LevelManager.instance.getGrid ().getCellGridPos(m_gridHorizontalPos,m_gridVerticalPos);
+		GridCell element = LevelManager.instance.getGrid ().getCellGridPos(m_gridHorizontalPos,m_gridVerticalPos);
 		element.content = Grid.cellContent.none;
 	}
 

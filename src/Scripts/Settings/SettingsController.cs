@@ -164,8 +164,8 @@ public class SettingsController : MonoBehaviour
 		
 		SoundManager.instance.playClickSound();
 
-		for(int w=0; w<QUARORIO_LevelManager.worldsCount; ++w) {
-			for(int l=0; l<QUARORIO_LevelManager.levelsPerWorld; ++l) {
+		for(int w=0; w<LevelManager.worldsCount; ++w) {
+			for(int l=0; l<LevelManager.levelsPerWorld; ++l) {
 				ProfileData.instance.setLevelUnblocked(w, l);
 			}
 		}

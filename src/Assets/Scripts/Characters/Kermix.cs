@@ -159,7 +159,7 @@ public class Kermix : Character
         {
             Debug.Log("Comiendo MONEDAS");
             collidedObject.transform.parent.GetComponent<Coin>().pickUpEffect();
-            QUARORIO_LevelManager.instance.gotCoin();
+            LevelManager.instance.gotCoin();
         }
         else if (collidedObject.CompareTag("Rock"))
         {
@@ -182,7 +182,7 @@ public class Kermix : Character
                     GridCell currentCell = currentTr.GetComponent<Rock>().getCurrentCell();
                     if (currentCell != null)
                     {
-                        m_balloonBlockingCell = QUARORIO_LevelManager.instance.getDinamicGrid().getCellGridPos(currentCell.gridPosX, currentCell.gridPosY);
+                        m_balloonBlockingCell = LevelManager.instance.getDinamicGrid().getCellGridPos(currentCell.gridPosX, currentCell.gridPosY);
                     }
                 }
             }
@@ -227,7 +227,7 @@ public class Kermix : Character
                         GridCell currentCell = kermixChar.getCurrentCell();
                         if (currentCell != null)
                         {
-                            m_balloonBlockingCell = QUARORIO_LevelManager.instance.getDinamicGrid().getCellGridPos(currentCell.gridPosX, currentCell.gridPosY);
+                            m_balloonBlockingCell = LevelManager.instance.getDinamicGrid().getCellGridPos(currentCell.gridPosX, currentCell.gridPosY);
                         }
                     }
                 }
@@ -248,7 +248,7 @@ public class Kermix : Character
 
             Transform currentTr = collidedObject.transform;
             float diff = currentTr.position.x - transform.position.x;
-            Vector2 blockPos = new Vector2(currentTr.position.x * QUARORIO_LevelManager.realPosToPixelRadio, currentTr.position.y * QUARORIO_LevelManager.realPosToPixelRadio);
+            Vector2 blockPos = new Vector2(currentTr.position.x * LevelManager.realPosToPixelRadio, currentTr.position.y * LevelManager.realPosToPixelRadio);
 
             if (m_cloud.m_dir == Cannon.ShootDirection.Left)
             {
@@ -256,7 +256,7 @@ public class Kermix : Character
                 {
                     if (m_velocity.x == 0)
                     {
-                        m_pixelPosition.Set(blockPos.x + QUARORIO_LevelManager.cellSize, m_pixelPosition.y);
+                        m_pixelPosition.Set(blockPos.x + LevelManager.cellSize, m_pixelPosition.y);
                     }
 
                     m_useCloudSpeed = false;
@@ -268,7 +268,7 @@ public class Kermix : Character
                 {
                     if (m_velocity.x == 0)
                     {
-                        m_pixelPosition.Set(blockPos.x - QUARORIO_LevelManager.cellSize, m_pixelPosition.y);
+                        m_pixelPosition.Set(blockPos.x - LevelManager.cellSize, m_pixelPosition.y);
                     }
 
                     m_useCloudSpeed = false;
@@ -441,7 +441,7 @@ public class Kermix : Character
 
         if (m_currentCell != null)
         {
-            GridCell currentCell = QUARORIO_LevelManager.instance.getDinamicGrid().getCellGridPos(m_currentCell.gridPosX, m_currentCell.gridPosY);
+            GridCell currentCell = LevelManager.instance.getDinamicGrid().getCellGridPos(m_currentCell.gridPosX, m_currentCell.gridPosY);
             currentCell.content = Grid.cellContent.none;
             currentCell.character = null;
         }
@@ -456,7 +456,7 @@ public class Kermix : Character
             return false;
         }
 
-        Grid dynamicGrid = QUARORIO_LevelManager.instance.getDinamicGrid();
+        Grid dynamicGrid = LevelManager.instance.getDinamicGrid();
         Vector2 offset = new Vector2();
         switch (currentDirection)
         {
@@ -502,7 +502,7 @@ public class Kermix : Character
 
     public override bool hasDynamicBlock(GridCell cell)
     {
-        Grid dynamicGrid = QUARORIO_LevelManager.instance.getDinamicGrid();
+        Grid dynamicGrid = LevelManager.instance.getDinamicGrid();
         
         GridCell currentCell = dynamicGrid.getCellGridPos(cell.gridPosX, cell.gridPosY);
 
@@ -524,7 +524,7 @@ public class Kermix : Character
             return false;
         }
 
-        Grid dynamicGrid = QUARORIO_LevelManager.instance.getDinamicGrid();
+        Grid dynamicGrid = LevelManager.instance.getDinamicGrid();
         GridCell checkCell = dynamicGrid.getCellGridPos(m_currentCell.gridPosX - (int)m_dirDown.x,
             m_currentCell.gridPosY - (int)m_dirDown.y);
 

@@ -37,7 +37,7 @@ public class Paloma : Character
 
     public override void updateMovement(float dt)
     {
-        if (QUARORIO_LevelManager.instance.hasLevelEnded())
+        if (LevelManager.instance.hasLevelEnded())
         {
             return;
         }
@@ -63,7 +63,7 @@ public class Paloma : Character
         }
 
         base.updateMovement(dt);
-        Grid dinamicGrid = QUARORIO_LevelManager.instance.getGrid();
+        Grid dinamicGrid = LevelManager.instance.getGrid();
         
         switch(m_nextMoveDirection)
         {

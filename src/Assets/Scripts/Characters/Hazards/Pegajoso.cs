@@ -10,7 +10,7 @@ public class Pegajoso : Character
         m_moveTimer = moveTime;
         m_checkStaticCollisions = false;
 
-        Grid grid = QUARORIO_LevelManager.instance.getGrid();
+        Grid grid = LevelManager.instance.getGrid();
         GridCell leftCell   = grid.getCellGridPos((int)(m_currentCell.gridPosX + m_dirLeft.x) , (int)(m_currentCell.gridPosY + m_dirLeft.y));
         GridCell rightCell  = grid.getCellGridPos((int)(m_currentCell.gridPosX - m_dirLeft.x) , (int)(m_currentCell.gridPosY - m_dirLeft.y));
         GridCell belowCell  = grid.getCellGridPos((int)(m_currentCell.gridPosX + m_dirDown.x) , (int)(m_currentCell.gridPosY + m_dirDown.y));
@@ -41,7 +41,7 @@ public class Pegajoso : Character
 
     public override void updateMovement(float dt)
     {
-        if (QUARORIO_LevelManager.instance.hasLevelEnded())
+        if (LevelManager.instance.hasLevelEnded())
         {
             return;
         }
@@ -62,7 +62,7 @@ public class Pegajoso : Character
         {
             m_moveTimer = moveTime;
 
-            Grid currentGrid = QUARORIO_LevelManager.instance.getGrid();
+            Grid currentGrid = LevelManager.instance.getGrid();
 
             GridCell belowCell;
             GridCell aboveCell;
@@ -315,7 +315,7 @@ public class Pegajoso : Character
 
     public Rock hasDynamicRock(GridCell cell)
     {
-        Grid dynamicGrid = QUARORIO_LevelManager.instance.getDinamicGrid();
+        Grid dynamicGrid = LevelManager.instance.getDinamicGrid();
         GridCell gridCell = dynamicGrid.getCellGridPos(cell.gridPosX, cell.gridPosY);
 
         if (gridCell.content == Grid.cellContent.rock)
@@ -355,7 +355,7 @@ public class Pegajoso : Character
             m_isHorizontal = false;
 
             m_pixelPosition = rock.getPixelPosition();
-            m_pixelPosition.x += QUARORIO_LevelManager.cellSize;
+            m_pixelPosition.x += LevelManager.cellSize;
         }
         else
         {
@@ -365,7 +365,7 @@ public class Pegajoso : Character
 
             m_pixelPosition = rock.getPixelPosition();
             
-            m_pixelPosition.x -= QUARORIO_LevelManager.cellSize;
+            m_pixelPosition.x -= LevelManager.cellSize;
         }
 
         m_myRock = rock;

@@ -47,7 +47,7 @@ public class Rock : Character
                         GridCell cell = kermix.getCurrentCell();
                         if(cell != null)
                         {
-                            m_balloonBlockingCell = QUARORIO_LevelManager.instance.getDinamicGrid().getCellGridPos(cell.gridPosX, cell.gridPosY);
+                            m_balloonBlockingCell = LevelManager.instance.getDinamicGrid().getCellGridPos(cell.gridPosX, cell.gridPosY);
                         }
                     }
                 }
@@ -83,7 +83,7 @@ public class Rock : Character
                 GridCell cell = collidedRock.getCurrentCell();
                 if (cell != null)
                 {
-                    m_balloonBlockingCell = QUARORIO_LevelManager.instance.getDinamicGrid().getCellGridPos(cell.gridPosX, cell.gridPosY);
+                    m_balloonBlockingCell = LevelManager.instance.getDinamicGrid().getCellGridPos(cell.gridPosX, cell.gridPosY);
                 }
             }
         }
@@ -112,7 +112,7 @@ public class Rock : Character
                 GridCell cell = collidedVillager.getCurrentCell();
                 if (cell != null)
                 {
-                    m_balloonBlockingCell = QUARORIO_LevelManager.instance.getDinamicGrid().getCellGridPos(cell.gridPosX, cell.gridPosY);
+                    m_balloonBlockingCell = LevelManager.instance.getDinamicGrid().getCellGridPos(cell.gridPosX, cell.gridPosY);
                 }
             }
         }
@@ -127,16 +127,16 @@ public class Rock : Character
 
             float diffX = carrier.position.x - transform.position.x;
 
-            Vector2 collidedPos = new Vector2(carrier.position.x * QUARORIO_LevelManager.realPosToPixelRadio, carrier.position.y * QUARORIO_LevelManager.realPosToPixelRadio);
+            Vector2 collidedPos = new Vector2(carrier.position.x * LevelManager.realPosToPixelRadio, carrier.position.y * LevelManager.realPosToPixelRadio);
 
             if (m_cloud.m_dir == Cannon.ShootDirection.Left && diffX < 0f)
             {
-                m_pixelPosition.Set(collidedPos.x + QUARORIO_LevelManager.cellSize, m_pixelPosition.y);
+                m_pixelPosition.Set(collidedPos.x + LevelManager.cellSize, m_pixelPosition.y);
                 m_useCloudSpeed = false;
             }
             else if (m_cloud.m_dir == Cannon.ShootDirection.Right && diffX > 0f)
             {
-                m_pixelPosition.Set(collidedPos.x - QUARORIO_LevelManager.cellSize, m_pixelPosition.y);
+                m_pixelPosition.Set(collidedPos.x - LevelManager.cellSize, m_pixelPosition.y);
                 m_useCloudSpeed = false;
             }
         }
@@ -171,7 +171,7 @@ public class Rock : Character
 
         if(m_currentCell != null)
         {
-            GridCell cell = QUARORIO_LevelManager.instance.getDinamicGrid().getCellGridPos(m_currentCell.gridPosX, m_currentCell.gridPosY);
+            GridCell cell = LevelManager.instance.getDinamicGrid().getCellGridPos(m_currentCell.gridPosX, m_currentCell.gridPosY);
             cell.content = Grid.cellContent.none;
         }
 
@@ -205,7 +205,7 @@ public class Rock : Character
             return false;
         }
 
-        Grid dynamicGrid = QUARORIO_LevelManager.instance.getDinamicGrid();
+        Grid dynamicGrid = LevelManager.instance.getDinamicGrid();
         GridCell cell = dynamicGrid.getCellGridPos(m_currentCell.gridPosX - (int)m_dirDown.x, m_currentCell.gridPosY - (int)m_dirDown.y);
 
         if (cell.content == Grid.cellContent.player || cell.content == Grid.cellContent.rock)
@@ -218,7 +218,7 @@ public class Rock : Character
 
     public override bool hasDynamicBlock(GridCell cell)
     {
-        Grid dynamicGrid = QUARORIO_LevelManager.instance.getDinamicGrid();
+        Grid dynamicGrid = LevelManager.instance.getDinamicGrid();
         GridCell gridCell = dynamicGrid.getCellGridPos(cell.gridPosX, cell.gridPosY);
 
         if (gridCell.content == Grid.cellContent.player || gridCell.content == Grid.cellContent.rock || gridCell.content == Grid.cellContent.villager)
@@ -237,7 +237,7 @@ public class Rock : Character
             return false;
         }
 
-        Grid dynamicGrid = QUARORIO_LevelManager.instance.getDinamicGrid();
+        Grid dynamicGrid = LevelManager.instance.getDinamicGrid();
         Vector2 cellPos = new Vector2();
         switch (currentDirection)
         {

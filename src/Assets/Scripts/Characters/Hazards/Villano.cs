@@ -15,7 +15,7 @@ public class Villano : Character
 
     public override void updateMovement(float dt)
     {
-        if (QUARORIO_LevelManager.instance.hasLevelEnded())
+        if (LevelManager.instance.hasLevelEnded())
         {
             return;
         }
@@ -53,8 +53,8 @@ public class Villano : Character
 
             if (m_canMove)
             {
-                Grid grid = QUARORIO_LevelManager.instance.getGrid();
-                Grid dynamicGrid = QUARORIO_LevelManager.instance.getDinamicGrid();
+                Grid grid = LevelManager.instance.getGrid();
+                Grid dynamicGrid = LevelManager.instance.getDinamicGrid();
 
                 Directions prevDirection = m_nextMoveDirection;
                 switch (m_nextMoveDirection)
@@ -208,7 +208,7 @@ public class Villano : Character
             return false;
         }
 
-        Grid dynamicGrid = QUARORIO_LevelManager.instance.getDinamicGrid();
+        Grid dynamicGrid = LevelManager.instance.getDinamicGrid();
         GridCell cell =  dynamicGrid.getCellGridPos(m_currentCell.gridPosX - (int)m_dirDown.x, m_currentCell.gridPosY - (int)m_dirDown.y);
 
         if (cell.content == Grid.cellContent.rock)
@@ -221,7 +221,7 @@ public class Villano : Character
 
     public override bool hasDynamicBlock(GridCell cell)
     {
-        Grid dynamicGrid = QUARORIO_LevelManager.instance.getDinamicGrid();
+        Grid dynamicGrid = LevelManager.instance.getDinamicGrid();
         GridCell gridCell = dynamicGrid.getCellGridPos(cell.gridPosX, cell.gridPosY);
 
         if (gridCell.content == Grid.cellContent.rock)
@@ -245,7 +245,7 @@ public class Villano : Character
 
         if (m_currentCell != null)
         {
-            GridCell cell = QUARORIO_LevelManager.instance.getDinamicGrid().getCellGridPos(m_currentCell.gridPosX, m_currentCell.gridPosY);
+            GridCell cell = LevelManager.instance.getDinamicGrid().getCellGridPos(m_currentCell.gridPosX, m_currentCell.gridPosY);
             cell.content = Grid.cellContent.none;
         }
 

@@ -28,8 +28,8 @@ public class HudController : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-        m_levelText.text = string.Format(Localization.instance.Get("HUD_Level"), QUARORIO_LevelManager.instance.m_world,
-                                         QUARORIO_LevelManager.instance.m_level);
+        m_levelText.text = string.Format(Localization.instance.Get("HUD_Level"), LevelManager.instance.m_world,
+                                         LevelManager.instance.m_level);
 
         switchBlockButtonCheck();
 
@@ -41,7 +41,7 @@ public class HudController : MonoBehaviour {
     }
 
     public void switchBlockButtonCheck() { 
-        if (QUARORIO_LevelManager.instance.hasSwitchBlocks()) {
+        if (LevelManager.instance.hasSwitchBlocks()) {
             m_switchBlocksButton.SetActive(true);
         } else { 
             m_switchBlocksButton.SetActive(false);
@@ -88,8 +88,8 @@ public class HudController : MonoBehaviour {
         m_currentCoins = 0;
         m_switchBlockClicked.SetActive(false);
 
-        m_levelText.text = string.Format(Localization.instance.Get("HUD_Level"), QUARORIO_LevelManager.instance.m_world,
-                                         QUARORIO_LevelManager.instance.m_level);
+        m_levelText.text = string.Format(Localization.instance.Get("HUD_Level"), LevelManager.instance.m_world,
+                                         LevelManager.instance.m_level);
         iTween.ValueTo(gameObject, iTween.Hash("from", 1.0f, "to", 0.0f, "time", 0.2f,
           "easetype", "linear", "onupdate", "setAlpha"));
 
@@ -102,7 +102,7 @@ public class HudController : MonoBehaviour {
     }
 
     public void switchBlocks() { 
-        if (QUARORIO_LevelManager.instance.hasLevelEnded() || GameManager.instance.isPaused())
+        if (LevelManager.instance.hasLevelEnded() || GameManager.instance.isPaused())
             return;
 
         Debug.Log("ACCION SWITCH BLOCKS");
@@ -110,11 +110,11 @@ public class HudController : MonoBehaviour {
 
         m_switchBlockClicked.SetActive(!m_redBlocksActived);
 
-        QUARORIO_LevelManager.instance.activeToggleBlocks(m_redBlocksActived);
+        LevelManager.instance.activeToggleBlocks(m_redBlocksActived);
         SoundManager.instance.playSfx(m_soundLegoClick);
 
         TutorialManager.instance.closeTutorial(Tutorial.CloseType.SwitchPressed);
-        QUARORIO_LevelManager.instance.addLevelMove ();
+        LevelManager.instance.addLevelMove ();
 
 
     }
@@ -150,7 +150,7 @@ public class HudController : MonoBehaviour {
 	}
 	
 	private void onEndFadeReset() { 
-		QUARORIO_LevelManager.instance.ResetLevel ();
+		LevelManager.instance.ResetLevel ();
         PauseController.instance.closePauseOnReset();
         TallyController.instance.endTally();
 	}
