@@ -442,48 +442,48 @@ public class Character : MonoBehaviour
 				Vector2 distance = new Vector2();
 				distance = gridSceneCenter - m_pixelPosition;
 
-				bool showa = false;
+				bool centerAhead = false;
 
 				switch (m_currentDirection) {
 				case Directions.Down:
 				{
 					Vector2 temp = new Vector2(distance.x * m_dirDown.x, distance.y * m_dirDown.y);
 					if(temp.x > 0 || temp.y > 0)
-						showa = true;
+						centerAhead = true;
 					else
-						showa = false;
+						centerAhead = false;
 					break;
 				} 
 				case Directions.Up:
 				{
 					Vector2 temp = new Vector2(distance.x * -m_dirDown.x, distance.y * -m_dirDown.y);
 					if(temp.x > 0 || temp.y > 0)
-						showa = true;
+						centerAhead = true;
 					else
-						showa = false;
+						centerAhead = false;
 					break;
 				} 
 				case Directions.Left:
 				{
 					Vector2 temp = new Vector2(distance.x * m_dirLeft.x, distance.y * m_dirLeft.y);
 					if(temp.x > 0 || temp.y > 0)
-						showa = true;
+						centerAhead = true;
 					else
-						showa = false;
+						centerAhead = false;
 					break;
 				}
 				case Directions.Right:
 				{
 					Vector2 temp = new Vector2(distance.x * -m_dirLeft.x, distance.y * -m_dirLeft.y);
 					if(temp.x > 0 || temp.y > 0)
-						showa = true;
+						centerAhead = true;
 					else
-						showa = false;
+						centerAhead = false;
 					break;
 				}
 				}
 
-				if(showa)
+				if(centerAhead)
 				{
 					//zero velocity
 					m_velocity.x = 0.0f;

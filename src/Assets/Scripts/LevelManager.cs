@@ -201,18 +201,18 @@ public class LevelManager : MonoBehaviour
 		int world = Mathf.Clamp(m_world, 1, worldsCount)-1;
 		int level = Mathf.Clamp(m_level, 1, levelsPerWorld)-1;
 		//Auxiliary variable to do the conversion between the different matrix representations: Local (scene) and Matrix form
-		int maxi = 0;
+		int cellIndex = 0;
 		//From the static test levels data of LevelDefinitions cross each row/col to add the elements to the scene for the correct cell
 		for(int i = 0; i < width; i++)
 		{
 			for(int j = 0; j < height; j++)
 			{
-				byte element = LevelDefinitions.levels[world, level*(width*height)+maxi]; //current Object of the data
+				byte element = LevelDefinitions.levels[world, level*(width*height)+cellIndex]; //current Object of the data
 
 				//Add the gameObject on the scene. The j index is for the inverse column representation of the data
 				this.addObjectInGrid(i, invertIndexJ(j), element);	
 				
-				maxi++;
+				cellIndex++;
 			}
 		}
 	}
@@ -374,8 +374,8 @@ public class LevelManager : MonoBehaviour
 			{
 			case 1:
 				int aux = UnityEngine.Random.Range(1, 4);
-				string namePath11 = "Blocks/KW_tierra1_" + aux + QualityManager.instance.getQualitySuffix();
-				obj = (GameObject)Instantiate(Resources.Load(namePath11, typeof(GameObject)));
+				string namePath1 = "Blocks/KW_tierra1_" + aux + QualityManager.instance.getQualitySuffix();
+				obj = (GameObject)Instantiate(Resources.Load(namePath1, typeof(GameObject)));
 				break;
 			case 2:
 				string namePath2 = "Blocks/KW_tierra2_1" + QualityManager.instance.getQualitySuffix();

@@ -68,21 +68,21 @@ public class SoundManager : MonoBehaviour {
 		m_lastClipTime = Time.realtimeSinceStartup;
 		m_lastClip = clip;
 
-		GameObject gameObject = new GameObject("One shot audio");
-		gameObject.transform.position = this.gameObject.transform.position;
+		GameObject oneShot = new GameObject("One shot audio");
+		oneShot.transform.position = gameObject.transform.position;
 
-		AudioSource source = gameObject.AddComponent<AudioSource>();
+		AudioSource source = oneShot.AddComponent<AudioSource>();
 		source.clip = clip;
 		source.volume = m_sfxVolume;
 		source.Play ();
 
-		Sfx script = gameObject.AddComponent<Sfx>();
+		Sfx script = oneShot.AddComponent<Sfx>();
 		script.m_mySource = source;
 
 		m_sfx.Add(source);
 
 		//Lo he multiplicado por el timescle...
-		Destroy(gameObject, (clip.length*Time.timeScale) );
+		Destroy(oneShot, (clip.length*Time.timeScale) );
 	}
 
 	public void muteMusic( bool mute )

@@ -101,12 +101,12 @@ public class GameManager : MonoBehaviour {
 		}
 	}
 
-	public void registerCharacter(Character chart) {
-		m_levelCharacters.Add(chart);
+	public void registerCharacter(Character character) {
+		m_levelCharacters.Add(character);
 	}
 	
-	public void unregisterCharacter(Character chart) {
-		m_levelCharacters.Remove(chart);
+	public void unregisterCharacter(Character character) {
+		m_levelCharacters.Remove(character);
 	}
 								 
 	public void pauseGame() {

@@ -457,27 +457,27 @@ public class Kermix : Character
         }
 
         Grid dynamicGrid = LevelManager.instance.getDinamicGrid();
-        Vector2 offset = new Vector2();
+        Vector2 nextCellPos = new Vector2();
         switch (currentDirection)
         {
         
 		case Directions.Down:
-			offset.Set(m_currentCell.gridPosX + m_dirDown.x,m_currentCell.gridPosY + m_dirDown.y);
+			nextCellPos.Set(m_currentCell.gridPosX + m_dirDown.x,m_currentCell.gridPosY + m_dirDown.y);
             break;
 		case Directions.Up:            
-            offset.Set(m_currentCell.gridPosX - m_dirDown.x, m_currentCell.gridPosY - m_dirDown.y);
+            nextCellPos.Set(m_currentCell.gridPosX - m_dirDown.x, m_currentCell.gridPosY - m_dirDown.y);
             
             break;
         case Directions.Left:
-            offset.Set(m_currentCell.gridPosX + m_dirLeft.x, m_currentCell.gridPosY + m_dirLeft.y);
+            nextCellPos.Set(m_currentCell.gridPosX + m_dirLeft.x, m_currentCell.gridPosY + m_dirLeft.y);
             break;
 			          
         case Directions.Right:
-            offset.Set(m_currentCell.gridPosX - m_dirLeft.x, m_currentCell.gridPosY - m_dirLeft.y);
+            nextCellPos.Set(m_currentCell.gridPosX - m_dirLeft.x, m_currentCell.gridPosY - m_dirLeft.y);
             break;
         }
 
-        GridCell cell = dynamicGrid.getCellGridPos((int)offset.x, (int)offset.y);
+        GridCell cell = dynamicGrid.getCellGridPos((int)nextCellPos.x, (int)nextCellPos.y);
 
         if (cell.content == Grid.cellContent.player)
         {

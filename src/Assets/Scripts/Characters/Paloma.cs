@@ -63,33 +63,33 @@ public class Paloma : Character
         }
 
         base.updateMovement(dt);
-        Grid dinamicGrid = LevelManager.instance.getGrid();
+        Grid staticGrid = LevelManager.instance.getGrid();
         
         switch(m_nextMoveDirection)
         {
         case Directions.Right:
-            GridCell checkCell = dinamicGrid.getCellGridPos((int)(m_currentCell.gridPosX - m_dirLeft.x), (int)(m_currentCell.gridPosY - m_dirLeft.y));
+            GridCell checkCell = staticGrid.getCellGridPos((int)(m_currentCell.gridPosX - m_dirLeft.x), (int)(m_currentCell.gridPosY - m_dirLeft.y));
             if(checkCell.content == Grid.cellContent.block)
             {
                 m_nextMoveDirection = Directions.Left;
             }
             break;
         case Directions.Left:
-            checkCell = dinamicGrid.getCellGridPos((int)(m_currentCell.gridPosX + m_dirLeft.x), (int)(m_currentCell.gridPosY + m_dirLeft.y));
+            checkCell = staticGrid.getCellGridPos((int)(m_currentCell.gridPosX + m_dirLeft.x), (int)(m_currentCell.gridPosY + m_dirLeft.y));
             if(checkCell.content == Grid.cellContent.block)
             {
                 m_nextMoveDirection = Directions.Right;
             }
             break;
         case Directions.Up:
-            checkCell = dinamicGrid.getCellGridPos((int)(m_currentCell.gridPosX - m_dirDown.x), (int)(m_currentCell.gridPosY - m_dirDown.y));
+            checkCell = staticGrid.getCellGridPos((int)(m_currentCell.gridPosX - m_dirDown.x), (int)(m_currentCell.gridPosY - m_dirDown.y));
             if(checkCell.content == Grid.cellContent.block)
             {
                 m_nextMoveDirection = Directions.Down;
             }
             break;
         case Directions.Down:
-            checkCell = dinamicGrid.getCellGridPos((int)(m_currentCell.gridPosX + m_dirDown.x), (int)(m_currentCell.gridPosY + m_dirDown.y));
+            checkCell = staticGrid.getCellGridPos((int)(m_currentCell.gridPosX + m_dirDown.x), (int)(m_currentCell.gridPosY + m_dirDown.y));
             if(checkCell.content == Grid.cellContent.block)
             {
                 m_nextMoveDirection = Directions.Up;

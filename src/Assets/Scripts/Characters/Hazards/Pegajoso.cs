@@ -101,10 +101,10 @@ public class Pegajoso : Character
                     break;
             }
 
-            Rock belowRock = hasDynamicRock(aboveCell);
+            Rock rockAboveCell = hasDynamicRock(aboveCell);
             Rock rockBelowCell = hasDynamicRock(belowCell);
            
-            if (aboveCell.content == Grid.cellContent.door || aboveCell.content == Grid.cellContent.block || belowRock != null)
+            if (aboveCell.content == Grid.cellContent.door || aboveCell.content == Grid.cellContent.block || rockAboveCell != null)
             {
                 m_placeRotating = true;
                 m_finalRotationCell = m_currentCell;
@@ -117,10 +117,10 @@ public class Pegajoso : Character
                     m_myRock.removeStickyOverRock(this);
                     m_myRock = null;
                 }
-                if (belowRock != null)
+                if (rockAboveCell != null)
                 {
 
-                    m_myRock = belowRock;
+                    m_myRock = rockAboveCell;
                     m_myRock.addStickyOverRock(this);
                 }
             }

@@ -123,11 +123,11 @@ public class Rock : Character
                 return;
             }
 
-            var carrier = collidedObject.transform;
+            var collidedTransform = collidedObject.transform;
 
-            float diffX = carrier.position.x - transform.position.x;
+            float diffX = collidedTransform.position.x - transform.position.x;
 
-            Vector2 collidedPos = new Vector2(carrier.position.x * LevelManager.realPosToPixelRadio, carrier.position.y * LevelManager.realPosToPixelRadio);
+            Vector2 collidedPos = new Vector2(collidedTransform.position.x * LevelManager.realPosToPixelRadio, collidedTransform.position.y * LevelManager.realPosToPixelRadio);
 
             if (m_cloud.m_dir == Cannon.ShootDirection.Left && diffX < 0f)
             {
