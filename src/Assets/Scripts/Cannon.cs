@@ -107,9 +107,7 @@ public class Cannon : MonoBehaviour {
 			return;
 		}
 
-		float deltaTime = Time.deltaTime;
-
-		m_shootTimer -= deltaTime;
+		m_shootTimer -= Time.deltaTime;
 
 		if ( m_shootAnimationRunning == false && m_shootTimer <= s_cannonShootTime ) {
 			m_shootAnimationRunning = true;

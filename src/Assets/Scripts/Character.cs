@@ -750,8 +750,7 @@ public class Character : MonoBehaviour
 	public void tap (Vector2 fingerPos)
 	{
 		if (m_isOnBalloon) {
-			Vector2 fingerAngle = fingerPos;
-			Vector3 fingerPos3 = new Vector3 (fingerAngle.x, fingerAngle.y, 0);
+			Vector3 fingerPos3 = new Vector3 (fingerPos.x, fingerPos.y, 0);
 			Vector3 fingerWorldPos = Camera.main.ScreenToWorldPoint (fingerPos3);
 			Vector2 dist = new Vector2 ();
 			Vector3 pos = transform.position;

@@ -735,7 +735,7 @@ public class LevelManager : MonoBehaviour
 	
 	public float getRequiredTime()
 	{
-		return (float)LevelDefinitions.levelsData[m_world-1, m_level-1, 1]/1000.0f;
+		return LevelDefinitions.levelsData[m_world-1, m_level-1, 1]/1000.0f;
 	}
 	
 	public float getExpendedTime()

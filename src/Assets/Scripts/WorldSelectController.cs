@@ -187,8 +187,7 @@ public class WorldSelectController : MonoBehaviour {
             return;
 
         iTween.StopByName("moveDoor");
-        float x = delta.x;
-        Vector3 difference = new Vector3(x / Screen.width , 0, 0);
+        Vector3 difference = new Vector3(delta.x / Screen.width , 0, 0);
         doors.transform.position += difference * factor;
     }
 

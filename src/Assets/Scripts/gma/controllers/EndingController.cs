@@ -102,7 +102,7 @@ public class EndingController : MonoBehaviour {
 
 	public void onSkipButton() { 
 		SoundManager.instance.playClickSound ();
-		if((int)m_currentState < (int)IntroStates.End) { 
+		if(m_currentState < IntroStates.End) { 
 			m_currentState = IntroStates.End;
 			m_timer = s_stateTimes[(int)m_currentState];
 		}

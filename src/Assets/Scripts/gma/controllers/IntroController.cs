@@ -112,7 +112,7 @@ public class IntroController : MonoBehaviour {
 
 	public void onSkipButton() { 
 		SoundManager.instance.playClickSound ();
-		if((int)m_currentState < (int)IntroStates.End) { 
+		if(m_currentState < IntroStates.End) { 
 			m_currentState = IntroStates.End;
 			m_timer = s_stateTimes[(int)m_currentState];
 		}
