@@ -66,7 +66,7 @@ public class Cannon : MonoBehaviour {
 		m_shootTimer = m_shootTime;
 
 		//Change Cannon Direction
-		float cellSize = (LevelManager.cellSize / 100f);
+		float cellSize = (LevelManager.cellSize / LevelManager.realPosToPixelRadio);
 
 		switch ( m_cannonDir ) {
 			case ShootDirection.Down:

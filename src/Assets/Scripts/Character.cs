@@ -99,7 +99,7 @@ public class Character : MonoBehaviour
 		m_velocity = new Vector2 ();
 		m_aceleration = new Vector2 ();
 
-		m_pixelPosition = transform.position * 100.0f;
+		m_pixelPosition = transform.position * LevelManager.realPosToPixelRadio;
 		m_animationVelocity = new Vector2 ();
 
 		m_currentCell = LevelManager.instance.getGrid ().getCellScenePos (m_pixelPosition.x, m_pixelPosition.y);
