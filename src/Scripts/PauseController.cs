@@ -72,7 +72,7 @@ public class PauseController : MonoBehaviour
 		
 		clickblocked = true;
 		
-		System.Collections.Generic.Dictionary<string,string> parameters = new System.Collections.Generic.Dictionary<string,string>();
+		var parameters = new System.Collections.Generic.Dictionary<string,string>();
 		int actualLevel = (LevelManager.instance.m_world-1)*LevelManager.levelsPerWorld + LevelManager.instance.m_level;
 		
 		parameters.Add("Level", "" + actualLevel);

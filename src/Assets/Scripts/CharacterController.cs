@@ -14,11 +14,11 @@ public class CharacterController : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		
-		InputManager.instance.onTapEvent += new InputManager.onTapEventHandler(onTap);
-		InputManager.instance.onSwipeEventUp += new InputManager.onSwipeEventHandler(onSwipeUp);
-		InputManager.instance.onSwipeEventDown += new InputManager.onSwipeEventHandler(onSwipeDown);
-		InputManager.instance.onSwipeEventLeft += new InputManager.onSwipeEventHandler(onSwipeLeft);
-		InputManager.instance.onSwipeEventRight += new InputManager.onSwipeEventHandler(onSwipeRight);
+		InputManager.instance.onTapEvent += onTap;
+		InputManager.instance.onSwipeEventUp += onSwipeUp;
+		InputManager.instance.onSwipeEventDown += onSwipeDown;
+		InputManager.instance.onSwipeEventLeft += onSwipeLeft;
+		InputManager.instance.onSwipeEventRight += onSwipeRight;
 	}
 
 

@@ -555,8 +555,8 @@ public class TallyController : MonoBehaviour {
 		string message = string.Format(Localization.instance.Get ("TALLY_Twitter"), Localization.instance.Get ("TALLY_MailName"));
 		string url = string.Format("{0}\n{1}", message, "http://link.example/tweet");
 		
-		Application.OpenURL("http://twitter.com/intent/tweet?text=" + UnityEngine.WWW.EscapeURL(url) + "&lang=" 
-		                    + UnityEngine.WWW.EscapeURL("en"));
+		Application.OpenURL("http://twitter.com/intent/tweet?text=" + WWW.EscapeURL(url) + "&lang=" 
+		                    + WWW.EscapeURL("en"));
 		
 		FlurryAndroid.logEvent("Open Twitter ScoreScreen");
 	}

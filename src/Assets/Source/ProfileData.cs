@@ -186,7 +186,7 @@ public class ProfileData : MonoBehaviour {
 		AchievementManager.instance.gotNewCoins();
 	}
 	public void winAchievement(AchievementManager.Achievements achiev) {
-		m_achievementMask = m_achievementMask | (1 << ((int)achiev&31));
+		m_achievementMask = m_achievementMask | (1 << (int)achiev);
 		SetInt("m_achievementMask", m_achievementMask);
 	}
 	public bool isAchievementUnlocked(AchievementManager.Achievements achiev) {
